@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+
+public class varilControl : MonoBehaviour {
+		public bool isJumper;
+
+		private Transform trans;
+		private float rotVal = 0f;
+		
+		// Use this for initialization
+		private void Awake() {
+				trans = this.transform;
+		}
+		
+		// Use this for initialization
+		private void Start () {
+				// One barrel in three becomes a jumper and starts with an upward speed of 7.
+				if (UnityEngine.Random.Range(0, 3) == 0) {
+						isJumper = true;
+						rigidbody.velocity = new Vector3 (rigidbody.velocity.x, 7f, rigidbody.velocity.z);
+				}
+		}
+		
+		// Update is called once per frame
+		private void FixedUpdate() {		
+				// Rolls at 15 toward the player only while playing and within 70 units.
+				if (GameLogic.CURRENT_GAME_STATE == 0 && trans.position.z - TombikController.currentPos.z < 70) {
+						rigidbody.velocity = new Vector3 (rigidbody.velocity.x, rigidbody.velocity.y, -15f);
+				} else {
+						rigidbody.velocity = new Vector3 (rigidbody.velocity.x, rigidbody.velocity.y, 0f);
+				}
+		}
+		
+		private void Update() {
+				rotVal += Time.deltaTime;
+				
+				if (Mathf.Abs(rigidbody.velocity.z) > 5f) {
+						trans.RotateAround(Vector3.forward, (Mathf.Sin(rotVal * 8)) * 0.15f * Time.deltaTime);
+				}
+		}
+		
+		private void OnCollisionEnter(Collision coll) {
+				if (isJumper) {
+						// Every collision launches a jumper up again, so it keeps bouncing.
+						rigidbody.velocity = new Vector3 (rigidbody.velocity.x, 7f, rigidbody.velocity.z);
+				}
+		}
+}
