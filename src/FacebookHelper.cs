@@ -242,7 +242,7 @@ public class FbFriend
 
 	public static void saveTextureToDisk(Texture2D texture, string fId)
 	{
-		
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, fId + ".png"), texture.EncodeToPNG());
 	}
 }
 

@@ -162,7 +162,9 @@ public class GameData : MonoBehaviour {
 		
 	public static int CallAndroidMethodCurrentActivity(string methodName,string param)
 	{
-		return -1;
+		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		return jo.Call<int>(methodName, param);
 
 	}
 	

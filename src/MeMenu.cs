@@ -158,10 +158,10 @@ public class MeMenu : BaseMenuControl {
 
 	void OnGUI()
 	{
-		// While the sell window is flagged, the modal flag is cleared every GUI pass; Update then
-		// counts disableWindowTimeCount up and closes the window after disableWindowTimeOut.
+		// While the sell window is flagged it is drawn; its close button clears the modal flag, and
+		// Update then counts disableWindowTimeCount up and closes the window after disableWindowTimeOut.
 		if (isShowSell) {
-			isModalWindowVisible = false;
+			sellWindowRect = GUI.Window(0, sellWindowRect, DoSellWindow, string.Empty, new GUIStyle());
 		}
 	}
 
@@ -429,7 +429,7 @@ public class MeMenu : BaseMenuControl {
 			isSelected = false;
 		
 		
-		if(GameLogic.CURRENT_GAME_STATE == BaseMenuControl.MenuStateId)
+		if(GameLogic.CURRENT_GAME_STATE == MenuStateId)
 		{
 			if(currentCharacterIndex == 0)
 			{
