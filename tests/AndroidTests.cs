@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// In-process: Android's messages to GameData come only through a test's own call, as Android sends them.
+[Collection("in-process")]
+public class AndroidTests
+{
+	// The engine is static: the scene is built once per process, unless another in-process test already built it.
+	static readonly Lazy<bool> Loaded = new Lazy<bool>(() =>
+	{
+		if (GameObject.Find("GameData") == null)
+		{
+			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", GameRun.NewData());
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			Engine.LoadScene(Scene.Build);
+		}
+		return true;
+	});
+
+	// The main menu, shown and settled.
+	static void MainMenu()
+	{
+		Assert.True(Loaded.Value);
+		GameLogic.CURRENT_GAME_STATE = 4;
+		Engine.Run(1f);
+	}
+
+	static void Tap(Vector2 p)
+	{
+		Input.Touch(p, Vector2.zero, TouchPhase.Began);
+		Input.MouseDown(new Vector3(p.x, p.y, 0f));
+		Engine.Step();
+		Engine.Run(0.25f);
+	}
+
+	static void Tap(string button)
+	{
+		Rect r = GameObject.Find(button).GetComponent<GUITexture>().ScreenRect;
+		Tap(new Vector2(r.x + r.width / 2f, r.y + r.height / 2f));
+	}
+
+	[Fact]
+	public void PurchaseOldCreditAndRecommendationReachGameDataAndAreSaved()
+	{
+		MainMenu();
+		int bought = GameData.BuyedCredit, earned = GameData.EarnedCredit;
+		AndroidActivity.ReportPurchase("tombik_coin_002");
+		Assert.Equal(bought + 12000, GameData.BuyedCredit);
+		GameObject.Find("GameData").SendMessage("setBuyedOldTotalCredit", "300");
+		Assert.Equal(bought + 12300, GameData.BuyedCredit);
+		GameObject.Find("GameData").SendMessage("catchRecommendFromAndroid", "");
+		Assert.Equal(earned + 5000, GameData.EarnedCredit);
+		Assert.True(GameData.isFacebookRecommend && GameOverMenu.isShowRecommendFacebookWindow);
+		string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "prefs.txt"));
+		Assert.Contains("i\tBuyedCredit\t" + (bought + 12300), prefs);
+		Assert.Contains("i\tEarnedCredit\t" + (earned + 5000), prefs);
+		Engine.Run(0.5f);
+		Assert.Equal((bought + 12300 + earned + 5000 - GameData.UsedCredit).ToString(), GameObject.Find("creditText").GetComponent<EasyFontTextMesh>().Text);
+	}
+
+	[Fact]
+	public void SettingsWindowHandsBackTheNotificationSettingItRead()
+	{
+		MainMenu();
+		GameData.setNotifEnabled(true);
+		Tap("SettingsBtn");
+		Assert.Contains(GUI.Drawn, i => i.Kind == "toggle");
+		Tap(new Vector2(240f, 800f - 435f));
+		Assert.DoesNotContain(GUI.Drawn, i => i.Kind == "toggle");
+		Assert.True(GameData.IsNotifEnabled());
+		GameData.setNotifEnabled(false);
+	}
+
+	[Fact]
+	public void SelectingAnOwnedRunnerSwapsTheCameraModel()
+	{
+		MainMenu();
+		int before = GameLogic.CURRENT_CHARACTER;
+		GameData.isCharacterBuyed03 = true;
+		Tap("meBtn");
+		Engine.Run(1f);
+		string way = before == 2 ? "leftBtn" : "rightBtn";
+		Tap(way);
+		Tap(way);
+		Tap("selectBtn");
+		Tap("backBtn");
+		Engine.Run(1f);
+		Assert.Equal(4, GameLogic.CURRENT_GAME_STATE);
+		Assert.Equal(before == 2 ? "tombik(Clone)" : "fox(Clone)", GameObject.FindGameObjectWithTag("Player").name);
+		Assert.Equal(GameLogic.CURRENT_CHARACTER, GameData.SelectedGameCharacter);
+	}
+}
