@@ -20,10 +20,12 @@ public class AndroidTests
 		return true;
 	});
 
-	// The main menu, shown and settled.
+	// The main menu, shown and settled (no surprise or missions window, whatever ran before).
 	static void MainMenu()
 	{
 		Assert.True(Loaded.Value);
+		GameData.RunCount = 0;
+		GameData.isMissionWindowShowed = true;
 		GameLogic.CURRENT_GAME_STATE = 4;
 		Engine.Run(1f);
 	}

@@ -19,6 +19,8 @@ public class MenuTests
 		return screens;
 	}
 
+	static int Value(string[] screen, string prefix) => int.Parse(screen.First(l => l.StartsWith(prefix)).Substring(prefix.Length));
+
 	static string Prefs(string data) => File.ReadAllText(Path.Combine(data, "prefs.txt"));
 
 	[Fact]
@@ -32,10 +34,12 @@ public class MenuTests
 			"tap SettingsBtn\nwait 0.5\ntap 238 345\ntap 238 405\nscreen\ntap 240 520\nwait 0.5\ntap mainBtn\nwait 1\nscreen\n", data));
 		Assert.Contains("text pausedText: Paused", s[0]);
 		// The run stands still while paused.
-		Assert.Equal(s[0].First(l => l.StartsWith("text scoreText")), s[1].First(l => l.StartsWith("text scoreText")));
+		Assert.Equal(Value(s[0], "text scoreText: "), Value(s[1], "text scoreText: "));
 		// Resuming waits a moment (state 9, no menu) before the run goes on.
 		Assert.DoesNotContain("texture pauseBtn (432,48)", s[2]);
 		Assert.Contains("texture pauseBtn (432,48)", s[3]);
+		// The same run goes on: its distance is not cleared.
+		Assert.True(Value(s[3], "text distanceText: ") >= Value(s[0], "text scoreText: "));
 		Assert.Contains("text pausedText: Paused", s[4]);
 		Assert.Contains("text pausedText: Paused", s[5]);
 		Assert.Contains("toggle off (238,345)", s[6]);
@@ -94,12 +98,15 @@ public class MenuTests
 	[Fact]
 	public void ShopBuysWithCoinsKeepsThemAfterARestartAndTheHeadStartShowsInARun()
 	{
-		string data = GameRun.NewData("i\tEarnedCredit\t4500", Ready, NoMissionWindow);
+		string data = GameRun.NewData("i\tEarnedCredit\t4500", "f\tUpdateValStorm\t5", Ready, NoMissionWindow);
 		var s = Screens(GameRun.Play(
 			"wait 1\ntap ShopBtn\nwait 1\ntap 385 195\ntap 385 435\ntap 385 255\nwait 0.3\nscreen\ntap backBtn\nwait 1\nscreen\n", data));
 		string[] expected = { "text creditText: 1500", "label Head Start (1) (140,200)", "label Zipzip Time (Lv 1) (140,440)", "label Life (0) (140,260)" };
 		foreach (string line in expected)
 			Assert.Contains(line, s[0]);
+		// A full upgrade is not for sale.
+		Assert.Contains("label Max (260,620)", s[0]);
+		Assert.DoesNotContain("button buyBtnStyle (385,615)", s[0]);
 		Assert.Contains("texture playBtn (240,520)", s[1]);
 
 		s = Screens(GameRun.Play("wait 1\ntap ShopBtn\nwait 1\nscreen\nkey Escape\nwait 1\ntap playBtn\nwait 4\nscreen\n", data));
