@@ -56,6 +56,7 @@ public class AndroidTests
 		GameObject.Find("GameData").SendMessage("catchRecommendFromAndroid", "");
 		Assert.Equal(earned + 5000, GameData.EarnedCredit);
 		Assert.True(GameData.isFacebookRecommend && GameOverMenu.isShowRecommendFacebookWindow);
+		GameOverMenu.isShowRecommendFacebookWindow = false;
 		string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "prefs.txt"));
 		Assert.Contains("i\tBuyedCredit\t" + (bought + 12300), prefs);
 		Assert.Contains("i\tEarnedCredit\t" + (earned + 5000), prefs);
@@ -93,5 +94,7 @@ public class AndroidTests
 		Assert.Equal(4, GameLogic.CURRENT_GAME_STATE);
 		Assert.Equal(before == 2 ? "tombik(Clone)" : "fox(Clone)", GameObject.FindGameObjectWithTag("Player").name);
 		Assert.Equal(GameLogic.CURRENT_CHARACTER, GameData.SelectedGameCharacter);
+		GameLogic.CURRENT_CHARACTER = GameData.SelectedGameCharacter = before;
+		Engine.Run(0.1f);
 	}
 }
