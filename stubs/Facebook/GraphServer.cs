@@ -1,6 +1,7 @@
 // Stand-in for Facebook's graph server, behind the FB stand-in. The graph (app id, the player, friends with
 // pictures and scores, app requests to the player) is read once from a JSON data file: env var
 // FACEBOOK_GRAPH_FILE if set, else graph.json next to the assembly. Changes are kept in memory for the process.
+// Pictures are files beside the data file, answered as file: URLs (the WWW stand-in reads them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ using Facebook;
 static class GraphServer
 {
 	static JsonObject graph;
+	static string folder;
 	static int sentCount;
 	static readonly JsonSerializerOptions Out = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -24,6 +26,7 @@ static class GraphServer
 		if (string.IsNullOrEmpty(path)) path = Path.Combine(AppContext.BaseDirectory, "graph.json");
 		if (!File.Exists(path)) throw new FileNotFoundException("facebook graph data file not found: " + path, path);
 		graph = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+		folder = Path.GetDirectoryName(Path.GetFullPath(path));
 		graph["friends"] ??= new JsonArray();
 		graph["requests"] ??= new JsonArray();
 		graph["player"]["permissions"] ??= new JsonArray();
@@ -37,6 +40,7 @@ static class GraphServer
 	public static string AppId { get { Load(); return (string)graph["appId"]; } }
 
 	static string S(JsonNode n, string key) { return (string)n[key]; }
+	static string Pic(JsonNode p) { return new Uri(Path.Combine(folder, S(p, "pic"))).AbsoluteUri; }
 	static int Score(JsonNode p) { return p["score"] == null ? 0 : (int)p["score"]; }
 	static string Json(JsonNode n) { return n.ToJsonString(Out); }
 	static JsonArray JArr(IEnumerable<JsonNode> items) { return new JsonArray(items.ToArray()); }
@@ -68,7 +72,7 @@ static class GraphServer
 
 		if (method == HttpMethod.GET && path == "me")
 			answer = Json(new JsonObject { ["id"] = S(Player, "id"), ["name"] = S(Player, "name"),
-				["picture"] = new JsonObject { ["data"] = new JsonObject { ["url"] = S(Player, "pic") } } });
+				["picture"] = new JsonObject { ["data"] = new JsonObject { ["url"] = Pic(Player) } } });
 		else if (method == HttpMethod.GET && path == "me/permissions")
 			answer = Json(new JsonObject { ["data"] = JArr(Player["permissions"].AsArray().Select(x =>
 				(JsonNode)new JsonObject { ["permission"] = (string)x, ["status"] = "granted" })) });
@@ -84,7 +88,7 @@ static class GraphServer
 		{
 			HashSet<string> uids = new HashSet<string>(Regex.Matches(form["q"], "\"([^\"]*)\"").Select(m => m.Groups[1].Value));
 			answer = Json(new JsonObject { ["data"] = JArr(People.Where(p => uids.Contains(S(p, "id"))).Select(p =>
-				(JsonNode)new JsonObject { ["uid"] = S(p, "id"), ["pic"] = S(p, "pic") })) });
+				(JsonNode)new JsonObject { ["uid"] = S(p, "id"), ["pic"] = Pic(p) })) });
 		}
 		else if (method == HttpMethod.GET && path == "me/apprequests")
 			answer = Json(new JsonObject { ["data"] = JArr(AppRequests.Select(r => (JsonNode)new JsonObject {
