@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -102,5 +103,30 @@ public class FacebookTests
 		Assert.DoesNotContain("button acceptBtnStyle (370,265)", after);
 		Assert.Contains("label Cleo Dunn (55,180)", after);
 		Assert.Contains("texture mailBtn (408,520)", after);
+	}
+
+	// A login that does not grant publish_actions leaves Facebook off: no coins, the button is back.
+	[Fact]
+	public void LoginWithoutPublishPermissionIsDeclined()
+	{
+		string graph = Path.Combine(GameRun.NewData(), "graph.json");
+		File.WriteAllText(graph, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "graph.json"))
+			.Replace("\"basic_info\", \"publish_actions\"", "\"basic_info\""));
+		string data = GameRun.NewData();
+		var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Game.dll") + "\"")
+			{ RedirectStandardInput = true, RedirectStandardOutput = true };
+		info.Environment["PERSISTENT_DATA_PATH"] = data;
+		info.Environment["FACEBOOK_GRAPH_FILE"] = graph;
+		string output;
+		using (Process p = Process.Start(info))
+		{
+			p.StandardInput.Write("wait 1\ntap friendsBtn\nwait 0.5\ntap 240 320\nwait 1\nscreen\ntap backBtn\nwait 1\nscreen\n");
+			p.StandardInput.Close();
+			output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+		}
+		Assert.Contains("button connFaceBtnStyle (245,320)", output.Split("\nscreen\n")[1]);
+		Assert.Contains("text creditText: 0", GameRun.LastScreen(output));
+		Assert.Contains("i\tisFacebookEnabled\t0", File.ReadAllLines(Path.Combine(data, "prefs.txt")));
 	}
 }
