@@ -122,8 +122,17 @@ public class GameLogic : MonoBehaviour {
 
 	/// <summary>
 	/// Scores the run and keeps its coins; the distance and coins stay set for the game over menu.
+	/// A run that completes the set raises the multiplier first, so the best score is the score the
+	/// game over menu shows (it multiplies by the current multiplier).
 	/// </summary>
 	private void endRun() {
+		bool isAllMissionsDone = MissionControl.CheckMissions(currentDistance, currentCredit, MissionControl.jumpCount);
+		if (isAllMissionsDone) {
+			// Rounded to one decimal so repeated steps of 0.1 stay exact in the menus.
+			GameData.ScoreMultiplier = (float)System.Math.Round(GameData.ScoreMultiplier + 0.1f, 1);
+			MissionControl.NextSet();
+		}
+
 		int score = (int)(currentDistance * GameData.ScoreMultiplier);
 		if (score > GameData.BestScore) {
 			GameData.BestScore = score;
@@ -132,21 +141,12 @@ public class GameLogic : MonoBehaviour {
 		GameData.EarnedCredit += currentCredit;
 		GameData.RunCount++;
 		GameData.sendPlayCount();
-		bool isAllMissionsDone = MissionControl.CheckMissions(currentDistance, currentCredit, MissionControl.jumpCount);
 		GameData.SaveGameData();
 
 		ClearAll();
 		GroundGenerator.resetGround = true;
 
-		if (isAllMissionsDone) {
-			// Rounded to one decimal so repeated steps of 0.1 stay exact in the menus.
-			GameData.ScoreMultiplier = (float)System.Math.Round(GameData.ScoreMultiplier + 0.1f, 1);
-			MissionControl.NextSet();
-			GameData.SaveGameData();
-			CURRENT_GAME_STATE = 11;
-		} else {
-			CURRENT_GAME_STATE = 3;
-		}
+		CURRENT_GAME_STATE = isAllMissionsDone ? 11 : 3;
 	}
 
 	/// <summary>
