@@ -215,6 +215,10 @@ public static class Scene
 		Box(go, new Vector3((x0 + x1) / 2f, -0.5f, 0f), new Vector3(x1 - x0, 1f, 30f));
 		if (gap1 > gap0)
 			Box(Obj(name, go), new Vector3((gap0 + gap1) / 2f, -0.5f, 0f), new Vector3(gap1 - gap0, 1f, 30f));
+		// Where a lane has no ground, the sea: a trigger the runner falls through, so that
+		// BarrierGenerator's ray down the middle lane still reads the piece's name.
+		if (x0 > -3f || x1 < 3f)
+			Box(go, new Vector3(0f, -2.5f, 0f), new Vector3(6f, 1f, 30f), true);
 		return Prefab(go);
 	}
 

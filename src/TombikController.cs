@@ -200,6 +200,11 @@ public class TombikController : MonoBehaviour {
 			pos.x=horizontalPosition;
 		}
 		trans.position=pos;
+		// The storm stays on the track while the runner jumps: StromFollow switches off an empty
+		// whirlwind that rises above 1.5, which a jump would otherwise do.
+		if(isStorm && storm && !isHeadStart){
+			storm.transform.position=new Vector3(pos.x,0,pos.z);
+		}
 		
 		if(isCrouch){
 			crouchTimeout-=Time.deltaTime;
