@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The track as Scene.cs builds it, run in this process (the screen does not show the track):
+// ground pieces named as their prefabs, the rows BarrierGenerator lays on them, rolling barrels,
+// carts and coin arcs. The engine is static, so the scene of an earlier in-process test is reused.
+[Collection("in-process")]
+public class TrackTests
+{
+	static readonly string[] PieceNames = { "place1", "place1Left", "place1Right", "place1v2", "place3", "place4",
+		"place5", "bridge", "bridgeLeft", "bridgeRight", "bridgeSeaLeft", "bridgeSeaRight" };
+
+	static GameObject[] Roots(Func<GameObject, bool> which)
+	{
+		return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && which(g)).ToArray();
+	}
+
+	// What a ray down from just above the track at (x, z) meets first (boxes around its start are skipped).
+	static RaycastHit Down(float x, float z)
+	{
+		RaycastHit hit;
+		Physics.Raycast(new Ray(new Vector3(x, 0.3f, z), Vector3.down), out hit);
+		return hit;
+	}
+
+	static bool GroundUnder(float x, float z)
+	{
+		RaycastHit hit = Down(x, z);
+		return hit.collider && !hit.collider.isTrigger && PieceNames.Contains(hit.transform.name) && Mathf.Abs(hit.distance - 0.3f) < 0.01f;
+	}
+
+	[Fact]
+	public void RunLaysNamedPiecesRowsOnGroundRollingBarrelsCartsAndCoinArcs()
+	{
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", GameRun.NewData());
+		if (!GameObject.Find("GameLogic"))
+			Engine.LoadScene(Scene.Build);
+		Engine.Run(0.1f);
+		UnityEngine.Random.seed = 7;
+		GameData.isHelpFinished = true;
+		GameData.LifeCount = 99;
+		GameObject runner = GameObject.FindGameObjectWithTag("Player");
+		runner.GetComponent<TombikController>().resetCharacter();
+		GroundGenerator.resetGround = true;
+		GameLogic.CURRENT_GAME_STATE = 1;
+		Engine.Run(5f);
+		Assert.Equal(0, GameLogic.CURRENT_GAME_STATE);
+		float z = runner.transform.position.z;
+
+		// Pieces named as their prefabs, end to end from behind the runner to far ahead; the ray
+		// BarrierGenerator casts down the middle lane reads each one's name, even over the sea.
+		GameObject[] pieces = Roots(g => PieceNames.Contains(g.name)).OrderBy(g => g.transform.position.z).ToArray();
+		Assert.True(pieces.First().transform.position.z - 15f <= z && pieces.Last().transform.position.z > z + 100f);
+		for (int i = 1; i < pieces.Length; i++)
+			Assert.Equal(30f, pieces[i].transform.position.z - pieces[i - 1].transform.position.z, 2);
+		foreach (GameObject piece in pieces)
+		{
+			RaycastHit hit = Down(0f, piece.transform.position.z);
+			Assert.Equal(piece.name, hit.collider ? hit.transform.name : "nothing");
+		}
+		Assert.Contains(pieces, g => !GroundUnder(0f, g.transform.position.z));
+
+		// Rows: each barrier and coin box stands in a lane with ground under it.
+		GameObject[] rows = Roots(g => g.tag == "barrier" || g.tag == "barrierRamp" || g.name.StartsWith("creditBox5small"));
+		Assert.Contains(rows, g => g.tag == "barrier");
+		foreach (GameObject g in rows.Where(g => g.transform.position.z > z))
+		{
+			Vector3 p = g.transform.position;
+			Assert.Contains(p.x, new[] { -2f, 0f, 2f });
+			Assert.True(GroundUnder(p.x, p.z), g.name + " over no ground at " + p);
+		}
+
+		// Barrels and carts roll toward the runner once it is near.
+		BarrierGenerator bg = GameObject.Find("BarrierGenerator").GetComponent<BarrierGenerator>();
+		GameObject barrel = (GameObject)UnityEngine.Object.Instantiate(bg.barrierPrefabsPlace1[4], new Vector3(-2f, 0f, z + 50f), Quaternion.identity);
+		GameObject cart = (GameObject)UnityEngine.Object.Instantiate(bg.barrierPrefabsPlace4[1], new Vector3(2f, 0f, z + 50f), Quaternion.identity);
+		// A low barrier laid in a wide area puts an arc of seven coins over itself.
+		BarrierGenerator.wideAreaCount = 2;
+		GameObject low = (GameObject)UnityEngine.Object.Instantiate(bg.barrierPrefabsPlace1[0], new Vector3(0f, 0f, z + 60f), Quaternion.identity);
+		Engine.Run(0.5f);
+		BarrierGenerator.wideAreaCount = 0;
+		Assert.True(barrel.transform.position.z < z + 45f);
+		Assert.True(cart.transform.position.z < z + 45f);
+		GameObject[] arc = Roots(g => g.name == "creditArc(Clone)" && Mathf.Abs(g.transform.position.z - (z + 60f)) < 8f);
+		Assert.Equal(7, arc.Length);
+		Assert.InRange(arc.Max(g => g.transform.position.y), 1.6f, 1.7f);
+
+		// The run ends; what it spawned is cleared.
+		GameData.LifeCount = 0;
+		GameLogic.CURRENT_GAME_STATE = 2;
+		Engine.Run(3f);
+		Assert.Empty(Roots(g => g.tag == "barrier"));
+		GameLogic.CURRENT_GAME_STATE = 4;
+		Engine.Run(1f);
+	}
+}
