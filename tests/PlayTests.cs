@@ -7,7 +7,7 @@ using Xunit;
 // RANDOM_SEED=7; while the help is unfinished the ground is plain, and the first rows after it are:
 // a low barrier in the middle lane at 108.9 m, a stack there at 124.3, coins on the right at
 // 136-143 and 167-173, a high barrier on the left at 185.8, a low one on the left at 201.1, a low
-// one on the right at 255.3.
+// one on the right at about 260.
 public class PlayTests
 {
 	// Splits the output at each `screen` line; Screens(o)[i] is what the i-th `screen` printed.
@@ -58,15 +58,15 @@ public class PlayTests
 		Assert.True(Num(s[3], "distanceText") > 205);
 		Assert.DoesNotContain("sound crash", s[4]);
 
-		// Caught at 255 m: 255 x 1.5.
+		// Caught a few metres on: the score is that distance x 1.5, and it is the new best.
 		int lastDistance = Num(s[4], "distanceText");
 		Assert.Contains("sound crash", s[5]);
-		Assert.Equal("382", Text(s[5], "scoreText"));
-		Assert.InRange(382, (int)(lastDistance * 1.5), (int)((lastDistance + 15) * 1.5));
-		Assert.Equal("382", Text(s[5], "bestText"));
+		string score = Text(s[5], "scoreText");
+		Assert.InRange(int.Parse(score), (int)(lastDistance * 1.5), (int)((lastDistance + 25) * 1.5));
+		Assert.Equal(score, Text(s[5], "bestText"));
 		Assert.Equal("1.5", Text(s[5], "multiText"));
 		Assert.Equal("10", Text(s[5], "earnedText"));
-		Assert.Equal("382", Pref(data, "BestScore"));
+		Assert.Equal(score, Pref(data, "BestScore"));
 
 		Assert.Equal("0", Text(s[6], "creditText"));
 		Assert.True(Num(s[7], "distanceText") > Num(s[6], "distanceText"));

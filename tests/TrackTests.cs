@@ -40,6 +40,7 @@ public class TrackTests
 		Engine.Run(0.1f);
 		UnityEngine.Random.seed = 7;
 		GameData.isHelpFinished = true;
+		GameData.isMissionWindowShowed = true;
 		GameData.LifeCount = 99;
 		GameObject runner = GameObject.FindGameObjectWithTag("Player");
 		runner.GetComponent<TombikController>().resetCharacter();
