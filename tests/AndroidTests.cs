@@ -1,47 +1,19 @@
-using System;
-using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // In-process: Android's messages to GameData come only through a test's own call, as Android sends them.
 [Collection("in-process")]
 public class AndroidTests
 {
-	// The engine is static: the scene is built once per process, unless another in-process test already built it.
-	static readonly Lazy<bool> Loaded = new Lazy<bool>(() =>
-	{
-		if (GameObject.Find("GameData") == null)
-		{
-			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", GameRun.NewData());
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-			Engine.LoadScene(Scene.Build);
-		}
-		return true;
-	});
-
 	// The main menu, shown and settled (no surprise or missions window, whatever ran before).
 	static void MainMenu()
 	{
-		Assert.True(Loaded.Value);
+		InProcessScene();
 		GameData.RunCount = 0;
 		GameData.isMissionWindowShowed = true;
 		GameLogic.CURRENT_GAME_STATE = 4;
 		Engine.Run(1f);
-	}
-
-	static void Tap(Vector2 p)
-	{
-		Input.Touch(p, Vector2.zero, TouchPhase.Began);
-		Input.MouseDown(new Vector3(p.x, p.y, 0f));
-		Engine.Step();
-		Engine.Run(0.25f);
-	}
-
-	static void Tap(string button)
-	{
-		Rect r = GameObject.Find(button).GetComponent<GUITexture>().ScreenRect;
-		Tap(new Vector2(r.x + r.width / 2f, r.y + r.height / 2f));
 	}
 
 	[Fact]
@@ -57,9 +29,8 @@ public class AndroidTests
 		Assert.Equal(earned + 5000, GameData.EarnedCredit);
 		Assert.True(GameData.isFacebookRecommend && GameOverMenu.isShowRecommendFacebookWindow);
 		GameOverMenu.isShowRecommendFacebookWindow = false;
-		string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "prefs.txt"));
-		Assert.Contains("i\tBuyedCredit\t" + (bought + 12300), prefs);
-		Assert.Contains("i\tEarnedCredit\t" + (earned + 5000), prefs);
+		Assert.Equal((bought + 12300).ToString(), Saved(Application.persistentDataPath, "BuyedCredit"));
+		Assert.Equal((earned + 5000).ToString(), Saved(Application.persistentDataPath, "EarnedCredit"));
 		Engine.Run(0.5f);
 		Assert.Equal((bought + 12300 + earned + 5000 - GameData.UsedCredit).ToString(), GameObject.Find("creditText").GetComponent<EasyFontTextMesh>().Text);
 	}

@@ -1,8 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 // Facebook jobs (login, friends, scores, sharing, friend boards) and mail (requests, accept, tickets),
 // run through the start against the graph data (stubs/Facebook/graph.json).
@@ -23,11 +23,11 @@ public class FacebookTests
 		string data = earnedBefore ? GameRun.NewData("i\tisFacebookLoginCreditEarned\t1") : GameRun.NewData();
 		string output = GameRun.Play("wait 1\ntap friendsBtn\nwait 0.5\ntap 240 320\nwait 1\nscreen\n"
 			+ "tap backBtn\nwait 1\nscreen\n", data);
-		string[] list = GameRun.LastScreen(output.Substring(0, output.LastIndexOf("\nscreen\n")));
+		string[][] s = Screens(output);
 		Assert.Equal(new[] { "1", "Ada Brook", "1500", "2", "Ben Carver", "900", "3", "Cleo Dunn", "400",
 			"4", "Dev Ellis", "150", "5", "Robin Vale", "0" },
-			list.Where(l => l.StartsWith("label ")).Select(l => l.Substring(6, l.LastIndexOf(" (") - 6)));
-		Assert.Contains(coins, GameRun.LastScreen(output));
+			s[0].Where(l => l.StartsWith("label ")).Select(l => l.Substring(6, l.LastIndexOf(" (") - 6)));
+		Assert.Contains(coins, s[1]);
 		foreach (string id in new[] { "100001", "100002", "100003", "100004", "100005" })
 			Assert.Equal(File.ReadAllBytes(Pic(id)), File.ReadAllBytes(Path.Combine(data, id + ".png")));
 	}
@@ -38,14 +38,13 @@ public class FacebookTests
 	{
 		string output = GameRun.Play("wait 1\ntap playBtn\nwait 15\ntap 240 520\nwait 1\nscreen\n"
 			+ "tap 240 520\ntap mainBtn\nwait 1\ntap friendsBtn\nwait 1\nscreen\n", GameRun.NewData(Played, MissionsSeen));
-		string[] gameOver = output.Split("\nscreen\n")[1].Split('\n');
-		string best = gameOver.Single(l => l.StartsWith("text bestText: ")).Substring(15);
-		Assert.NotEqual("0", best);
-		Assert.Contains("label and earned 5000 (235,450)", gameOver);
-		Assert.Contains("button recommendFbBtnStyle (235,430)", gameOver);
-		string[] friends = GameRun.LastScreen(output);
-		int me = Array.FindIndex(friends, l => l.StartsWith("label Robin Vale "));
-		Assert.StartsWith("label " + best + " ", friends[me + 1]);
+		string[][] s = Screens(output);
+		int best = Num(s[0], "bestText");
+		Assert.NotEqual(0, best);
+		Assert.Contains("label and earned 5000 (235,450)", s[0]);
+		Assert.Contains("button recommendFbBtnStyle (235,430)", s[0]);
+		int me = Array.FindIndex(s[1], l => l.StartsWith("label Robin Vale "));
+		Assert.StartsWith("label " + best + " ", s[1][me + 1]);
 	}
 
 	// Logging in from an unowned runner's "Ask To Friends" sends the ask; the tickets in the
@@ -58,10 +57,10 @@ public class FacebookTests
 		Assert.Contains("text selectBtnText: Ask To Friends", output);
 		Assert.Contains("facebook: apprequest to=all title=Request Ticket message=Requested a ticket from you! "
 			+ "data={\"requestType\":1,\"characterIndex\":1}", output);
-		string[] screens = output.Split("\nscreen\n");
-		Assert.Contains("text creditText: 5000", screens[2]);
-		Assert.Contains("text selectBtnText: Select", screens[2]);
-		Assert.Contains("text selectBtnText: Select", screens[3]);
+		string[][] s = Screens(output);
+		Assert.Contains("text creditText: 5000", s[1]);
+		Assert.Contains("text selectBtnText: Select", s[1]);
+		Assert.Contains("text selectBtnText: Select", s[2]);
 	}
 
 	// With the list known, a new best score that passes Dev Ellis (150) shows the dialog; its share
@@ -72,16 +71,16 @@ public class FacebookTests
 		string data = GameRun.NewData(Played, MissionsSeen, FacebookOn, "i\tBestScore\t95", "f\tScoreMultiplier\t2");
 		string output = GameRun.Play("wait 1\ntap playBtn\nwait 4\nscreen\nwait 15\nscreen\ntap 175 520\n"
 			+ "tap shareBtn\ntap 235 430\nwait 0.5\nscreen\ntap 240 520\ntap mainBtn\nwait 1\nscreen\n", data);
-		string[] screens = output.Split("\nscreen\n");
-		Assert.Contains("text friendScoreText: 150", screens[1]);
-		Assert.Contains("label You passed (235,380)", screens[2]);
-		Assert.Contains("label Dev Ellis's (235,410)", screens[2]);
-		Assert.Contains("facebook: feed Robin Vale passed the high score of Dev Ellis | score :", screens[2]);
-		Assert.Contains("facebook: feed Robin Vale got new high score | score :", screens[2]);
-		Assert.Contains("facebook: feed LanleVo | Brand new runner game", screens[2]);
-		Assert.Contains("label You recommended Tombik (235,410)", screens[3]);
-		Assert.DoesNotContain("recommendFbBtnStyle", screens[4]);
-		Assert.Contains("text creditText: 5000", screens[4]);
+		string[][] s = Screens(output);
+		Assert.Contains("text friendScoreText: 150", s[0]);
+		Assert.Contains("label You passed (235,380)", s[1]);
+		Assert.Contains("label Dev Ellis's (235,410)", s[1]);
+		Assert.Contains(s[1], l => l.Contains("facebook: feed Robin Vale passed the high score of Dev Ellis | score :"));
+		Assert.Contains(s[1], l => l.Contains("facebook: feed Robin Vale got new high score | score :"));
+		Assert.Contains(s[1], l => l.Contains("facebook: feed LanleVo | Brand new runner game"));
+		Assert.Contains("label You recommended Tombik (235,410)", s[2]);
+		Assert.DoesNotContain(s[3], l => l.Contains("recommendFbBtnStyle"));
+		Assert.Contains("text creditText: 5000", s[3]);
 	}
 
 	// Saved as logged in, the start logs in again by itself: the mail window lists the requests and
@@ -91,7 +90,7 @@ public class FacebookTests
 	{
 		string output = GameRun.Play("wait 2\ntap mailBtn\nwait 0.5\nscreen\ntap 370 265\nwait 0.5\nscreen\n",
 			GameRun.NewData(FacebookOn));
-		string[] before = output.Split("\nscreen\n")[1].Split('\n');
+		string[] before = Screens(output)[0];
 		Assert.Equal(new[] { "Ada Brook", "Ben Carver", "Cleo Dunn", "Dev Ellis" },
 			before.Where(l => l.StartsWith("label ") && new[] { ",60)", ",120)", ",180)", ",240)" }.Any(l.EndsWith))
 				.Select(l => l.Substring(6, l.LastIndexOf(" (") - 6)));
@@ -113,20 +112,9 @@ public class FacebookTests
 		File.WriteAllText(graph, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "graph.json"))
 			.Replace("\"basic_info\", \"publish_actions\"", "\"basic_info\""));
 		string data = GameRun.NewData();
-		var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Game.dll") + "\"")
-			{ RedirectStandardInput = true, RedirectStandardOutput = true };
-		info.Environment["PERSISTENT_DATA_PATH"] = data;
-		info.Environment["FACEBOOK_GRAPH_FILE"] = graph;
-		string output;
-		using (Process p = Process.Start(info))
-		{
-			p.StandardInput.Write("wait 1\ntap friendsBtn\nwait 0.5\ntap 240 320\nwait 1\nscreen\ntap backBtn\nwait 1\nscreen\n");
-			p.StandardInput.Close();
-			output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
-		}
-		Assert.Contains("button connFaceBtnStyle (245,320)", output.Split("\nscreen\n")[1]);
-		Assert.Contains("text creditText: 0", GameRun.LastScreen(output));
-		Assert.Contains("i\tisFacebookEnabled\t0", File.ReadAllLines(Path.Combine(data, "prefs.txt")));
+		string[][] s = Screens(GameRun.Play("wait 1\ntap friendsBtn\nwait 0.5\ntap 240 320\nwait 1\nscreen\ntap backBtn\nwait 1\nscreen\n", data, graph));
+		Assert.Contains("button connFaceBtnStyle (245,320)", s[0]);
+		Assert.Contains("text creditText: 0", s[1]);
+		Assert.Equal("0", Saved(data, "isFacebookEnabled"));
 	}
 }

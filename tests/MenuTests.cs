@@ -1,27 +1,11 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 public class MenuTests
 {
 	const string Ready = "i\tisHelpFinished\t1";
 	const string NoMissionWindow = "i\tisMissionWindowShowed\t1";
-
-	// The lines of each `screen` in the output, in order.
-	static List<string[]> Screens(string output)
-	{
-		var lines = output.Split('\n').Select(l => l.TrimEnd('\r')).ToList();
-		var screens = new List<string[]>();
-		for (int i = 0; i < lines.Count; i++)
-			if (lines[i] == "screen")
-				screens.Add(lines.Skip(i + 1).TakeWhile(l => l != "screen").ToArray());
-		return screens;
-	}
-
-	static int Value(string[] screen, string prefix) => int.Parse(screen.First(l => l.StartsWith(prefix)).Substring(prefix.Length));
-
-	static string Prefs(string data) => File.ReadAllText(Path.Combine(data, "prefs.txt"));
 
 	[Fact]
 	public void PauseByButtonBackKeyAndBackgroundThenResumeSettingsAndMainMenu()
@@ -34,19 +18,19 @@ public class MenuTests
 			"tap SettingsBtn\nwait 0.5\ntap 238 345\ntap 238 405\nscreen\ntap 240 520\nwait 0.5\ntap mainBtn\nwait 1\nscreen\n", data));
 		Assert.Contains("text pausedText: Paused", s[0]);
 		// The run stands still while paused.
-		Assert.Equal(Value(s[0], "text scoreText: "), Value(s[1], "text scoreText: "));
+		Assert.Equal(Num(s[0], "scoreText"), Num(s[1], "scoreText"));
 		// Resuming waits a moment (state 9, no menu) before the run goes on.
 		Assert.DoesNotContain("texture pauseBtn (432,48)", s[2]);
 		Assert.Contains("texture pauseBtn (432,48)", s[3]);
 		// The same run goes on: its distance is not cleared.
-		Assert.True(Value(s[3], "text distanceText: ") >= Value(s[0], "text scoreText: "));
+		Assert.True(Num(s[3], "distanceText") >= Num(s[0], "scoreText"));
 		Assert.Contains("text pausedText: Paused", s[4]);
 		Assert.Contains("text pausedText: Paused", s[5]);
 		Assert.Contains("toggle off (238,345)", s[6]);
 		Assert.Contains("toggle off (238,405)", s[6]);
 		Assert.Contains("texture playBtn (240,520)", s[7]);
-		Assert.Contains("i\tisSoundEnabled\t0", Prefs(data));
-		Assert.Contains("i\tisMusicEnabled\t0", Prefs(data));
+		Assert.Equal("0", Saved(data, "isSoundEnabled"));
+		Assert.Equal("0", Saved(data, "isMusicEnabled"));
 	}
 
 	[Fact]
@@ -60,8 +44,8 @@ public class MenuTests
 		Assert.DoesNotContain(s[1], l => l.StartsWith("toggle"));
 		int asked = output.IndexOf("android: isNotifEnabled()"), handed = output.IndexOf("android: setNotifEnabled(false)");
 		Assert.True(asked >= 0 && handed > asked, output);
-		Assert.Contains("i\tisSoundEnabled\t1", Prefs(data));
-		Assert.Contains("i\tisMusicEnabled\t0", Prefs(data));
+		Assert.Equal("1", Saved(data, "isSoundEnabled"));
+		Assert.Equal("0", Saved(data, "isMusicEnabled"));
 	}
 
 	[Fact]
@@ -88,7 +72,7 @@ public class MenuTests
 		Assert.Contains("text buyPriceText: 10000", s[3]);
 		// Asking friends for the fox's ticket with Facebook off starts the login.
 		Assert.Contains("android: trackEvent(facebook>login>>1)", output);
-		Assert.Contains("i\tSelectedGameCharacter\t1", Prefs(data));
+		Assert.Equal("1", Saved(data, "SelectedGameCharacter"));
 
 		// The selection stays after a restart: the screen opens on the girl, the first runner is not selected.
 		string[] after = GameRun.LastScreen(GameRun.Play("wait 1\ntap meBtn\nwait 1\ntap leftBtn\nwait 0.3\nscreen\n", data));

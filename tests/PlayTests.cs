@@ -1,7 +1,6 @@
-using System;
-using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 // Jobs 2 (a run from Play) and 3 (first-run help). Routes follow the track the game lays with
 // RANDOM_SEED=7; while the help is unfinished the ground is plain, and the first rows after it are:
@@ -10,27 +9,6 @@ using Xunit;
 // one on the right at about 260.
 public class PlayTests
 {
-	// Splits the output at each `screen` line; Screens(o)[i] is what the i-th `screen` printed.
-	static string[][] Screens(string output)
-	{
-		string[] parts = output.Replace("\r", "").Split("screen\n");
-		return parts.Skip(1).Select(p => p.Split('\n')).ToArray();
-	}
-
-	static string Text(string[] screen, string name)
-	{
-		string line = screen.FirstOrDefault(l => l.StartsWith("text " + name + ": "));
-		return line?.Substring(name.Length + 7);
-	}
-
-	static int Num(string[] screen, string name) => int.Parse(Text(screen, name));
-
-	static string Pref(string data, string key)
-	{
-		string line = File.ReadAllLines(Path.Combine(data, "prefs.txt")).FirstOrDefault(l => l.Split('\t')[1] == key);
-		return line?.Split('\t')[2];
-	}
-
 	[Fact]
 	public void WholeRunFromPlayToGameOverReplayAndMainMenu()
 	{
@@ -66,7 +44,7 @@ public class PlayTests
 		Assert.Equal(score, Text(s[5], "bestText"));
 		Assert.Equal("1.5", Text(s[5], "multiText"));
 		Assert.Equal("10", Text(s[5], "earnedText"));
-		Assert.Equal(score, Pref(data, "BestScore"));
+		Assert.Equal(score, Saved(data, "BestScore"));
 
 		Assert.Equal("0", Text(s[6], "creditText"));
 		Assert.True(Num(s[7], "distanceText") > Num(s[6], "distanceText"));
@@ -74,7 +52,7 @@ public class PlayTests
 
 		Assert.Contains("texture playBtn (240,520)", s[8]);
 		Assert.Equal("110", Text(s[8], "creditText"));
-		Assert.Equal("110", Pref(data, "EarnedCredit"));
+		Assert.Equal("110", Saved(data, "EarnedCredit"));
 	}
 
 	[Fact]
@@ -96,7 +74,7 @@ public class PlayTests
 		Assert.Equal("label Swipe down to crouch (240,270)", Label(s[5]));
 		Assert.True(Num(s[5], "distanceText") > 250);
 		Assert.Equal("1", Text(s[5], "healthText"));
-		Assert.Equal("1", Pref(data, "isHelpFinished"));
+		Assert.Equal("1", Saved(data, "isHelpFinished"));
 		Assert.Null(Label(s[6]));
 		// Rows begin: the run meets a barrier (the life is spent on it) and coins.
 		Assert.Equal("0", Text(s[7], "healthText"));

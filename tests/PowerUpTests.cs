@@ -1,6 +1,5 @@
-using System.IO;
-using System.Linq;
 using Xunit;
+using static GameRun;
 
 // Power-ups through the start: the head start button with the eagle, storms by double tap, a life
 // spent on a barrier and a power-up picked up on the track, each seen on `screen` and in saved data.
@@ -11,21 +10,6 @@ public class PowerUpTests
 	const string Helped = "i\tisHelpFinished\t1";
 	const string MissionsSeen = "i\tisMissionWindowShowed\t1";
 
-	static string[][] Screens(string output)
-	{
-		return output.Replace("\r", "").Split("screen\n").Skip(1).Select(s => s.Split('\n')).ToArray();
-	}
-
-	static int Number(string[] screen, string text)
-	{
-		return int.Parse(screen.Single(l => l.StartsWith("text " + text + ": ")).Split(": ")[1]);
-	}
-
-	static string Saved(string data, string key)
-	{
-		return File.ReadAllLines(Path.Combine(data, "prefs.txt")).Single(l => l.Split('\t')[1] == key).Split('\t')[2];
-	}
-
 	[Fact]
 	public void HeadStartButtonSpendsOneAndTheEagleCarriesTheRunner()
 	{
@@ -35,7 +19,7 @@ public class PowerUpTests
 		Assert.Contains("texture headStartIcon (38,772)", s[1]);
 		Assert.DoesNotContain(s[1], l => l.StartsWith("texture headStartBtn"));
 		// Carried at the runner's speed plus 10.
-		Assert.True(Number(s[2], "distanceText") - Number(s[1], "distanceText") > 35);
+		Assert.True(Num(s[2], "distanceText") - Num(s[1], "distanceText") > 35);
 		Assert.DoesNotContain(s[3], l => l.StartsWith("texture headStartIcon"));
 		Assert.Equal("0", Saved(data, "HeadStartCount"));
 	}
@@ -53,7 +37,7 @@ public class PowerUpTests
 		Assert.Equal("0", Saved(data, "StormCount"));
 		// Both runs stay in the middle lane; the whirlwinds, still there after a jump, take the
 		// barriers there for a while.
-		Assert.True(Number(storm[1], "bestText") > Number(none[1], "bestText") + 20);
+		Assert.True(Num(storm[1], "bestText") > Num(none[1], "bestText") + 20);
 	}
 
 	[Theory]
@@ -78,7 +62,7 @@ public class PowerUpTests
 		Assert.Contains("text healthText: 1", life[0]);
 		Assert.Contains("text healthText: 0", life[1]);
 		Assert.DoesNotContain("sound crash", life[1]);
-		Assert.True(Number(life[1], "distanceText") > Number(life[0], "distanceText") + 20);
+		Assert.True(Num(life[1], "distanceText") > Num(life[0], "distanceText") + 20);
 		Assert.Contains("sound crash", none[1]);
 		Assert.Equal("0", Saved(data, "LifeCount"));
 	}

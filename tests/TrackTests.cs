@@ -34,9 +34,7 @@ public class TrackTests
 	[Fact]
 	public void RunLaysNamedPiecesRowsOnGroundRollingBarrelsCartsAndCoinArcs()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", GameRun.NewData());
-		if (!GameObject.Find("GameLogic"))
-			Engine.LoadScene(Scene.Build);
+		GameRun.InProcessScene();
 		Engine.Run(0.1f);
 		UnityEngine.Random.seed = 7;
 		GameData.isHelpFinished = true;
