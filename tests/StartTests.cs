@@ -1,15 +1,22 @@
 using Xunit;
+using static GameRun;
 
 public class StartTests
 {
+	// The start loads the saved data: coins on the main menu, the settings in their window, and the
+	// best score that game over shows after a run that does not beat it.
 	[Fact]
-	public void MainMenuShowsSavedCoinsAndSettings()
+	public void MainMenuShowsSavedCoinsSettingsAndBestScore()
 	{
-		string data = GameRun.NewData("i\tEarnedCredit\t1500", "i\tUsedCredit\t200", "i\tisMusicEnabled\t0");
-		string[] screen = GameRun.LastScreen(GameRun.Play("wait 1\ntap SettingsBtn\nwait 0.5\nscreen\n", data));
-		Assert.Contains("text creditText: 1300", screen);
-		Assert.Contains("texture playBtn (240,520)", screen);
-		Assert.Contains("toggle on (238,245)", screen);
-		Assert.Contains("toggle off (238,305)", screen);
+		string data = NewData("i\tEarnedCredit\t1500", "i\tUsedCredit\t200", "i\tisMusicEnabled\t0",
+			"i\tBestScore\t9999", "i\tisHelpFinished\t1", "i\tisMissionWindowShowed\t1");
+		string[][] s = Screens(Play("wait 1\ntap SettingsBtn\nwait 0.5\nscreen\ntap 240 435\nwait 0.5\n"
+			+ "tap playBtn\nwait 40\nscreen\n", data));
+		Assert.Contains("text creditText: 1300", s[0]);
+		Assert.Contains("texture playBtn (240,520)", s[0]);
+		Assert.Contains("toggle on (238,245)", s[0]);
+		Assert.Contains("toggle off (238,305)", s[0]);
+		Assert.Contains("text bestTitleText: best", s[1]);
+		Assert.Equal("9999", Text(s[1], "bestText"));
 	}
 }
