@@ -22,14 +22,8 @@ public class FBResult
 
 public static class FB
 {
-	// What the game published (for tests): wall posts and the app requests it sent.
-	public class Post { public string Link, LinkName, LinkCaption, LinkDescription, Picture; }
-	public class SentRequest { public string Id, Message, Filters, Title, Data; public string[] To; }
-
-	public static readonly List<Post> Feeds = new List<Post>();
-	public static readonly List<SentRequest> Requests = new List<SentRequest>();
-
 	static bool loggedIn;
+	static int posts;
 
 	public static bool IsLoggedIn { get { return loggedIn; } }
 
@@ -66,23 +60,19 @@ public static class FB
 		string linkDescription = "", string picture = "", Dictionary<string, string[]> properties = null,
 		FacebookDelegate callback = null)
 	{
-		// The picture URL is only recorded, never fetched.
-		Feeds.Add(new Post { Link = link, LinkName = linkName, LinkCaption = linkCaption,
-			LinkDescription = linkDescription, Picture = picture });
+		// Only printed; the picture URL is never fetched.
 		Console.WriteLine("facebook: feed " + linkCaption + " | " + linkDescription);
-		Answer(callback, new FBResult("{\"id\":\"post_" + Feeds.Count + "\"}"));
+		Answer(callback, new FBResult("{\"id\":\"post_" + ++posts + "\"}"));
 	}
 
 	public static void AppRequest(string message, string filters = "", string[] to = null,
 		string title = "", string data = "", FacebookDelegate callback = null)
 	{
 		string[] ids = to ?? new string[0];
-		SentRequest r = new SentRequest { Id = GraphServer.NewRequestId(), Message = message, Filters = filters,
-			Title = title, Data = data, To = ids };
-		Requests.Add(r);
+		string id = GraphServer.NewRequestId();
 		Console.WriteLine("facebook: apprequest to=" + (to == null ? "all" : string.Join(",", to))
 			+ " title=" + title + " message=" + message + " data=" + data);
-		Answer(callback, new FBResult(GraphServer.RequestSentText(r.Id, ids)));
+		Answer(callback, new FBResult(GraphServer.RequestSentText(id, ids)));
 	}
 
 	static void Answer(FacebookDelegate callback, FBResult result)

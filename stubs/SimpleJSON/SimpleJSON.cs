@@ -76,7 +76,5 @@ namespace SimpleJSON
 				return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
 			}
 		}
-
-		public override string ToString() { return node == null ? "" : node.ToJsonString(); }
 	}
 }

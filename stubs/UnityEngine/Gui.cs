@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	public class GUIStyle
@@ -18,28 +17,14 @@ namespace UnityEngine
 		public string name = "";
 		public int fontSize;
 		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
+		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-		}
-		public override string ToString() => name;
 	}
 
 	public class GUISkin : Object
 	{
 		public GUIStyle button = new GUIStyle { name = "button" };
-		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle[] customStyles = new GUIStyle[0];
-		public GUIStyle GetStyle(string styleName)
-		{
-			foreach (GUIStyle s in customStyles) if (s != null && s.name == styleName) return s;
-			return styleName == "button" ? button : styleName == "box" ? box : label;
-		}
 	}
 
 	public static class GUI
@@ -63,11 +48,7 @@ namespace UnityEngine
 		static readonly Stack<(Vector2, Rect)> saved = new Stack<(Vector2, Rect)>();
 
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
-		public static int depth;
-		public static GUISkin skin = new GUISkin();
 
 		internal static void BeginPass()
 		{
@@ -99,23 +80,16 @@ namespace UnityEngine
 		}
 		static string Name(string text, GUIStyle style) => !string.IsNullOrEmpty(text) ? text : style != null ? style.name : "";
 
-		public static void Label(Rect position, string text) => Label(position, text, skin.label);
 		public static void Label(Rect position, string text, GUIStyle style) => Record("label", text, Abs(position), false);
-		public static void Label(Rect position, Texture image) { }
-		public static void Box(Rect position, string text) => Label(position, text, skin.box);
 		public static void DrawTexture(Rect position, Texture image) { }
 
-		public static bool Button(Rect position, string text) => Button(position, text, skin.button);
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			Rect a = Abs(position);
 			Record("button", Name(text, style), a, false);
 			return Pressed(a);
 		}
-		public static bool Button(Rect position, Texture image) => Button(position, image, skin.button);
-		public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, "", style);
 
-		public static bool Toggle(Rect position, bool value, string text) => Toggle(position, value, text, skin.button);
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
 		{
 			Rect a = Abs(position);
@@ -124,7 +98,6 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => Window(id, clientRect, func, text, skin.box);
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
 			saved.Push((offset, clip));
@@ -149,12 +122,7 @@ namespace UnityEngine
 		public static void EndScrollView() { if (saved.Count > 0) (offset, clip) = saved.Pop(); }
 	}
 
-	public class GUIElement : Behaviour
-	{
-		public virtual bool HitTest(Vector3 screenPosition) => false;
-	}
-
-	public class GUITexture : GUIElement
+	public class GUITexture : Behaviour
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
@@ -168,27 +136,21 @@ namespace UnityEngine
 				return new Rect(p.x * Screen.width + pixelInset.x, p.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
 			}
 		}
-		public override bool HitTest(Vector3 screenPosition) => enabled && gameObject.activeInHierarchy && ScreenRect.Contains(screenPosition);
+		public bool HitTest(Vector3 screenPosition) => enabled && gameObject.activeInHierarchy && ScreenRect.Contains(screenPosition);
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, End = 279, Menu = 319
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32
 	}
 
 	/// <summary>The device: fed by the host (Touch, MouseDown, KeyDown), each input lasting one frame.</summary>
@@ -202,18 +164,14 @@ namespace UnityEngine
 		public static int touchCount => current.Length;
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static Touch GetTouch(int index) => current[index];
-		public static bool multiTouchEnabled { get; set; }
 		public static Vector3 mousePosition => mousePos;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButton(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButtonUp(int button) => false;
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => false;
 
 		/// <summary>Host: the one touch of the next frame (screen pixels, origin bottom left).</summary>
 		public static void Touch(Vector2 position, Vector2 deltaPosition, TouchPhase phase) =>
-			current = new[] { new Touch { position = position, deltaPosition = deltaPosition, phase = phase, tapCount = 1, deltaTime = Time.frameDelta } };
+			current = new[] { new Touch { position = position, deltaPosition = deltaPosition, phase = phase } };
 		/// <summary>Host: mousePosition = position and GetMouseButtonDown(0) true for the next frame.</summary>
 		public static void MouseDown(Vector3 position) { mousePos = position; mouseDown = true; }
 		/// <summary>Host: GetKey and GetKeyDown true for the next frame.</summary>
@@ -231,13 +189,5 @@ namespace UnityEngine
 	{
 		public static int width => 480;
 		public static int height => 800;
-		public static float dpi => 240f;
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 }

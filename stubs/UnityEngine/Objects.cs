@@ -20,7 +20,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 
 		internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static implicit operator bool(Object o) => !IsNull(o);
@@ -34,13 +33,9 @@ namespace UnityEngine
 		public override int GetHashCode() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
 		public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
-		public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
 		public static void DestroyObject(Object obj) => Engine.QueueDestroy(obj, 0f);
-		public static void DestroyObject(Object obj, float t) => Engine.QueueDestroy(obj, t);
-		public static void DontDestroyOnLoad(Object target) { }
 
 		/// <summary>Components (or GameObjects) of that type on active scene objects.</summary>
 		public static Object[] FindObjectsOfType(Type type)
@@ -55,8 +50,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 	}
 
 	public sealed class GameObject : Object
@@ -69,7 +62,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -81,7 +73,6 @@ namespace UnityEngine
 		internal GameObject(bool bare) { }
 
 		public Transform transform => trans;
-		public GameObject gameObject => this;
 		public bool activeSelf => activeFlag;
 		public bool activeInHierarchy => activeFlag && (trans.parentT == null || trans.parentT.gameObject.activeInHierarchy);
 		/// <summary>Part of the scene: not destroyed and not (under) a prefab.</summary>
@@ -101,8 +92,6 @@ namespace UnityEngine
 				if (all[i].activeInHierarchy != was[i]) Engine.ActivationChanged(all[i], !was[i]);
 		}
 		internal void SetActiveRaw(bool v) => activeFlag = v;
-		/// <summary>Unity 4's obsolete form.</summary>
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 
 		internal void Attach(Component c)
 		{
@@ -126,25 +115,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() where T : Component
-		{
-			var l = new List<T>();
-			foreach (Component c in components) if (!c.destroyed && c is T x) l.Add(x);
-			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			if (!activeInHierarchy) return null;
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform ch in trans.childList) { c = ch.gameObject.GetComponentInChildren<T>(); if (c != null) return c; }
-			return null;
-		}
 		/// <summary>Itself first, then children depth-first; inactive objects included.</summary>
 		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren<T>(true);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
@@ -160,15 +130,8 @@ namespace UnityEngine
 		public Collider collider => GetComponent<Collider>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public AudioSource audio => GetComponent<AudioSource>();
-		public Animation animation => GetComponent<Animation>();
-		public GUITexture guiTexture => GetComponent<GUITexture>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
-		public bool CompareTag(string t) => tag == t;
-
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool found = false;
@@ -196,7 +159,6 @@ namespace UnityEngine
 				if (!go.destroyed && go.tag == tag && go.Running) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var l = new List<GameObject>();
@@ -213,25 +175,12 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public Rigidbody rigidbody => go.rigidbody;
 		public Collider collider => go.collider;
-		public Renderer renderer => go.renderer;
 		public AudioSource audio => go.audio;
-		public Animation animation => go.animation;
-		public GUITexture guiTexture => go.guiTexture;
-		public ParticleSystem particleSystem => go.particleSystem;
 
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-		public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 
 		/// <summary>Called on the copy after Instantiate's MemberwiseClone, before fields are remapped.</summary>
 		internal virtual void OnCloned() { }
@@ -259,12 +208,9 @@ namespace UnityEngine
 			else if (!enabled && live) { live = false; Engine.Send(this, Msg.OnDisable); }
 		}
 		internal override void OnCloned() { awoken = started = live = false; }
-
-		public static void print(object message) => Debug.Log(message);
-		public bool useGUILayout { get; set; } = true;
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal List<Transform> childList = new List<Transform>();
@@ -282,9 +228,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
-		public Quaternion localRotation { get => localRot; set => localRot = value; }
 		public Vector3 localScale { get => scale; set => scale = value; }
-		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
 		public Vector3 position
 		{
@@ -299,10 +243,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale);
 
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -310,10 +250,8 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentT) return;
@@ -323,42 +261,14 @@ namespace UnityEngine
 			p?.childList.Add(this);
 			if (worldPositionStays) { position = wp; rotation = wr; }
 		}
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount => childList.Count;
-		public Transform GetChild(int i) => childList[i];
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform c in t.childList) if (!c.destroyed && c.go.name == part) { found = c; break; }
-				if (found == null) return null;
-				t = found;
-			}
-			return t;
-		}
-		public Transform FindChild(string name) => Find(name);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public IEnumerator GetEnumerator() => childList.ToArray().GetEnumerator();
 
 		public void Translate(Vector3 t) => Translate(t, Space.Self);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 		public void Translate(Vector3 t, Space space) => position += space == Space.Self ? TransformDirection(t) : t;
 		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
 		public void Rotate(Vector3 euler, Space space)
 		{
 			Quaternion q = Quaternion.Euler(euler);
 			if (space == Space.Self) localRot = localRot * q; else rotation = q * rotation;
-		}
-		public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
-		/// <summary>New form: degrees about a world point and axis.</summary>
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		/// <summary>Unity 4's obsolete form: radians about a world axis through its own position.</summary>
 		public void RotateAround(Vector3 axis, float angle) => rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
@@ -370,7 +280,6 @@ namespace UnityEngine
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 	}
 
 	/// <summary>The script messages the engine sends.</summary>
@@ -414,7 +323,6 @@ namespace UnityEngine
 		{
 			string type = where is Type t ? t.Name : where.GetType().Name;
 			Console.WriteLine("exception: " + type + "." + method + ": " + e.GetType().Name + ": " + e.Message);
-			if (Environment.GetEnvironmentVariable("ENGINE_TRACE") == "1") Console.Error.WriteLine(e);
 		}
 	}
 
@@ -527,10 +435,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; internal set; }
 		public static float fixedTime { get; internal set; }
-		public static float timeSinceLevelLoad => time;
-		public static float realtimeSinceStartup => time;
 		public static int frameCount { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 	}
 
 	/// <summary>Host side of the stand-in: scene loading and the frame loop (not part of Unity).</summary>

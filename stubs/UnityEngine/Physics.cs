@@ -6,28 +6,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1f;
-		public Vector3 position { get => transform.position; set => transform.position = value; }
-		public void MovePosition(Vector3 p) => transform.position = p;
-		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += f / mass * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += f * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
-		}
 	}
 
 	public class Collider : Component
@@ -91,19 +74,14 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point, normal;
 		public float distance;
 		public Transform transform => collider == null ? null : collider.transform;
-		public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -196,9 +174,8 @@ namespace UnityEngine
 				if (a.isTrigger || b.isTrigger) { Tell(a, Msg.OnTriggerEnter, b); Tell(b, Msg.OnTriggerEnter, a); }
 				else
 				{
-					Vector3 va = a.attachedRigidbody?.velocity ?? Vector3.zero, vb = b.attachedRigidbody?.velocity ?? Vector3.zero;
-					Tell(a, Msg.OnCollisionEnter, new Collision { collider = b, relativeVelocity = vb - va });
-					Tell(b, Msg.OnCollisionEnter, new Collision { collider = a, relativeVelocity = va - vb });
+					Tell(a, Msg.OnCollisionEnter, new Collision { collider = b });
+					Tell(b, Msg.OnCollisionEnter, new Collision { collider = a });
 				}
 			}
 			// As in Unity, no exit message when a collider is disabled or destroyed while inside.
@@ -221,10 +198,6 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
-		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out RaycastHit _, float.PositiveInfinity);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out RaycastHit _, maxDistance);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.PositiveInfinity);
 		/// <summary>Nearest enabled collider box on the ray; boxes containing the origin are skipped.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
 		{
@@ -238,7 +211,6 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				if (b.Contains(origin)) continue;
 				float tmin = 0f, tmax = float.PositiveInfinity;
-				int axis = -1;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
 				{
@@ -246,16 +218,14 @@ namespace UnityEngine
 					if (Math.Abs(di) < 1e-8f) { if (o < lo || o > hi) miss = true; continue; }
 					float t1 = (lo - o) / di, t2 = (hi - o) / di;
 					if (t1 > t2) (t1, t2) = (t2, t1);
-					if (t1 > tmin) { tmin = t1; axis = i; }
+					if (t1 > tmin) tmin = t1;
 					if (t2 < tmax) tmax = t2;
 					if (tmin > tmax) miss = true;
 				}
 				if (miss || tmin > best) continue;
 				best = tmin;
 				found = true;
-				Vector3 n = Vector3.zero;
-				if (axis >= 0) n[axis] = d[axis] > 0 ? -1f : 1f;
-				hit = new RaycastHit { collider = c, distance = tmin, point = origin + d * tmin, normal = n };
+				hit = new RaycastHit { collider = c, distance = tmin };
 			}
 			return found;
 		}

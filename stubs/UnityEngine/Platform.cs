@@ -14,8 +14,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
 		/// <summary>PERSISTENT_DATA_PATH if set, else LocalApplicationData/endless-runner; created if missing.</summary>
 		public static string persistentDataPath
 		{
@@ -27,8 +25,6 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static void Quit() { }
-		public static void OpenURL(string url) => Console.WriteLine("openurl: " + url);
 	}
 
 	/// <summary>Saved in prefs.txt under persistentDataPath (one "type key value" line each, escaped).</summary>
@@ -77,13 +73,8 @@ namespace UnityEngine
 		public static void SetString(string key, string value) => Values[key] = value ?? "";
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
-		public static void DeleteAll() => Values.Clear();
 		public static void Save()
 		{
 			var sb = new StringBuilder();
@@ -97,23 +88,18 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string className;
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-		public void Dispose() { }
 
-		public T Get<T>(string fieldName) => default;
 		public T GetStatic<T>(string fieldName)
 		{
 			if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))
 				return (T)(object)new AndroidActivityObject();
 			return default;
 		}
-		public void Call(string methodName, params object[] args) => Call<object>(methodName, args);
 		public virtual T Call<T>(string methodName, params object[] args) => default;
-		public T CallStatic<T>(string methodName, params object[] args) => default;
-		public void CallStatic(string methodName, params object[] args) { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
@@ -153,7 +139,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Local paths and file: URLs only; done from the next frame on; texture never null.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		readonly int frame;
 		readonly byte[] data;
@@ -169,10 +155,6 @@ namespace UnityEngine
 			try { if (path.Length > 0 && File.Exists(path)) data = File.ReadAllBytes(path); } catch (Exception) { }
 		}
 		public bool isDone => Time.frameCount > frame;
-		public float progress => isDone ? 1f : 0f;
-		public string error => !isDone ? null : data == null ? "Couldn't open " + url : null;
-		public byte[] bytes => isDone && data != null ? data : new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture
 		{
 			get
@@ -182,18 +164,11 @@ namespace UnityEngine
 				return tex;
 			}
 		}
-		public void Dispose() { }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine("log: " + message);
-		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
-		public static void LogError(object message) => Console.WriteLine("error: " + message);
-		public static void LogException(Exception e) => Console.WriteLine("exception: " + e.GetType().Name + ": " + e.Message);
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 }

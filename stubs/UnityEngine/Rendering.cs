@@ -9,8 +9,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Texture : Object
 	{
 		public int width { get; set; }
@@ -22,8 +20,6 @@ namespace UnityEngine
 	{
 		internal byte[] data;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public void Apply() { }
 
 		/// <summary>Keeps the bytes; reads the size from a PNG header.</summary>
 		public bool LoadImage(byte[] bytes)
@@ -90,15 +86,12 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; vectors = new Dictionary<string, Vector4>(source.vectors); }
 		public void SetVector(string propertyName, Vector4 vector) => vectors[propertyName] = vector;
-		public Vector4 GetVector(string propertyName) => vectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
-		public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; vectors[propertyName] = new Vector4(c.r, c.g, c.b, c.a); }
 	}
 
 	public class Renderer : Component
 	{
 		Material mat;
 		bool own;
-		public bool enabled { get; set; } = true;
 		/// <summary>As in Unity, this renderer's own copy of the shared material, made on first use.</summary>
 		public Material material
 		{
@@ -109,10 +102,7 @@ namespace UnityEngine
 			}
 			set { mat = value; own = true; }
 		}
-		public Material sharedMaterial { get => mat; set { mat = value; own = false; } }
-		public Material[] materials { get => new[] { material }; set => material = value != null && value.Length > 0 ? value[0] : null; }
 		internal override void OnCloned() => own = false;
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -121,10 +111,7 @@ namespace UnityEngine
 	{
 		/// <summary>Host: particles emitted so far.</summary>
 		public int emitted;
-		public bool isPlaying { get; private set; }
 		public void Emit(int count) => emitted += count;
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 
 	public class AudioClip : Object
@@ -132,7 +119,6 @@ namespace UnityEngine
 		/// <summary>Host-settable length in seconds (Unity reads it from the asset).</summary>
 		public float length = 1f;
 		public AudioClip() { }
-		public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
 
 	public class AudioSource : Behaviour
@@ -141,8 +127,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake;
 		bool playing;
 		float startTime;
 
@@ -156,22 +140,15 @@ namespace UnityEngine
 		internal static void Started(AudioClip c, GameObject go) => Engine.SoundsStarted.Add(c != null ? c.name : go.name);
 		public void Play() { playing = true; startTime = Time.time; Started(clip, gameObject); }
 		public void Stop() => playing = false;
-		public void Pause() => playing = false;
 		public void PlayOneShot(AudioClip c) => Started(c, gameObject);
-		public void PlayOneShot(AudioClip c, float volumeScale) => Started(c, gameObject);
 	}
 
-	public class AudioHighPassFilter : Behaviour
-	{
-		public float cutoffFrequency = 5000f;
-	}
+	public class AudioHighPassFilter : Behaviour { }
 
 	public class AnimationClip : Object
 	{
 		/// <summary>Host-settable length in seconds.</summary>
 		public float length = 1f;
-		public bool isLooping;
-		public AnimationClip() { }
 		public AnimationClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
 
@@ -188,17 +165,11 @@ namespace UnityEngine
 			playing = true; startTime = Time.time;
 			return true;
 		}
-		public bool Play(string animation) => Play();
-		public bool IsPlaying(string name) => isPlaying && clip.name == name;
-		public void Stop() => playing = false;
 	}
 
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public float normalizedTime;
-		public float length;
-		public bool IsName(string name) => Animator.StringToHash(name) == nameHash || Animator.StringToHash("Base Layer." + name) == nameHash;
 	}
 
 	/// <summary>Keeps parameters only; no state machine.</summary>
@@ -207,8 +178,8 @@ namespace UnityEngine
 		Dictionary<int, object> parameters = new Dictionary<int, object>();
 		Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		public float speed = 1f;
-		/// <summary>Host: state hashes reported by GetCurrentAnimatorStateInfo / GetNextAnimatorStateInfo (0 unless set or Play).</summary>
-		public int currentStateNameHash, nextStateNameHash;
+		/// <summary>Host: the state hash reported by GetNextAnimatorStateInfo (0 unless set).</summary>
+		public int nextStateNameHash;
 
 		internal override void OnCloned() { parameters = new Dictionary<int, object>(parameters); layerWeights = new Dictionary<int, float>(layerWeights); }
 
@@ -219,27 +190,11 @@ namespace UnityEngine
 			foreach (byte b in Encoding.UTF8.GetBytes(name)) { h ^= b; h *= 16777619; }
 			return (int)h;
 		}
-		T Get<T>(int id) => parameters.TryGetValue(id, out object v) && v is T t ? t : default;
 		public void SetBool(string name, bool v) => parameters[StringToHash(name)] = v;
 		public void SetBool(int id, bool v) => parameters[id] = v;
-		public bool GetBool(string name) => Get<bool>(StringToHash(name));
-		public bool GetBool(int id) => Get<bool>(id);
 		public void SetFloat(string name, float v) => parameters[StringToHash(name)] = v;
 		public void SetFloat(int id, float v) => parameters[id] = v;
-		public float GetFloat(string name) => Get<float>(StringToHash(name));
-		public float GetFloat(int id) => Get<float>(id);
-		public void SetInteger(string name, int v) => parameters[StringToHash(name)] = v;
-		public void SetInteger(int id, int v) => parameters[id] = v;
-		public int GetInteger(string name) => Get<int>(StringToHash(name));
-		public int GetInteger(int id) => Get<int>(id);
-		public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-		public void SetTrigger(int id) => parameters[id] = true;
-		public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
 		public void SetLayerWeight(int layer, float weight) => layerWeights[layer] = weight;
-		public float GetLayerWeight(int layer) => layerWeights.TryGetValue(layer, out float w) ? w : layer == 0 ? 1f : 0f;
-		public void Play(string stateName) => currentStateNameHash = StringToHash(stateName.Contains(".") ? stateName : "Base Layer." + stateName);
-		public void Play(int stateNameHash) => currentStateNameHash = stateNameHash;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { nameHash = currentStateNameHash };
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => new AnimatorStateInfo { nameHash = nextStateNameHash };
 	}
 }
