@@ -212,13 +212,13 @@ public static class Scene
 	static GameObject Ground(string name, float x0, float x1, float gap0 = 0f, float gap1 = 0f)
 	{
 		GameObject go = Obj(name);
-		Box(go, new Vector3((x0 + x1) / 2f, -0.5f, 0f), new Vector3(x1 - x0, 1f, 30f));
+		Box(go, new Vector3((x0 + x1) / 2f, -0.5f, 0f), new Vector3(x1 - x0, 1f, 60f));
 		if (gap1 > gap0)
-			Box(Obj(name, go), new Vector3((gap0 + gap1) / 2f, -0.5f, 0f), new Vector3(gap1 - gap0, 1f, 30f));
+			Box(Obj(name, go), new Vector3((gap0 + gap1) / 2f, -0.5f, 0f), new Vector3(gap1 - gap0, 1f, 60f));
 		// Where a lane has no ground, the sea: a trigger the runner falls through, so that
 		// BarrierGenerator's ray down the middle lane still reads the piece's name.
 		if (x0 > -3f || x1 < 3f)
-			Box(go, new Vector3(0f, -2.5f, 0f), new Vector3(6f, 1f, 30f), true);
+			Box(go, new Vector3(0f, -2.5f, 0f), new Vector3(6f, 1f, 60f), true);
 		return Prefab(go);
 	}
 

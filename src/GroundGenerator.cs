@@ -14,7 +14,9 @@ public class GroundGenerator : MonoBehaviour {
 	/// Set when a run is over; the track is then laid afresh from the start.
 	/// </summary>
 	public static bool resetGround;
-	public float pieceLength = 30f;
+	// Rows come about 15 apart and BarrierGenerator skips the first two on a bridge, so a piece
+	// must be long enough for more rows than that.
+	public float pieceLength = 60f;
 
 	private Transform cam;
 	private List<GameObject> pieces = new List<GameObject>();

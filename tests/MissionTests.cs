@@ -25,7 +25,7 @@ public class MissionTests
 		Assert.DoesNotContain(Window, GameRun.LastScreen(GameRun.Play("wait 1\nscreen\n")));
 	}
 
-	// Five jumps, then the run ends in the water at about 100 m.
+	// Five jumps, then the run ends on a stack in the middle lane at about 100 m.
 	const string FiveJumps = "wait 1\ntap playBtn\nwait 3\nswipe up\nwait 1.2\nswipe up\nwait 1.2\nswipe up\nwait 1.2\n"
 		+ "swipe up\nwait 1.2\nswipe up\nwait 7\nscreen\n";
 

@@ -3,10 +3,10 @@ using Xunit;
 using static GameRun;
 
 // Jobs 2 (a run from Play) and 3 (first-run help). Routes follow the track the game lays with
-// RANDOM_SEED=7; while the help is unfinished the ground is plain, and the first rows after it are:
+// RANDOM_SEED=7; while the help is unfinished the ground is plain, and the whole run meets these rows:
 // a low barrier in the middle lane at 108.9 m, a stack there at 124.3, coins on the right at
-// 136-143 and 167-173, a high barrier on the left at 185.8, a low one on the left at 201.1, a low
-// one on the right at about 260.
+// 136-143 and 167-173, a high barrier on the left at 185.8, a low one on the left at 201.1, a high
+// one on the left at 231.3.
 public class PlayTests
 {
 	[Fact]
@@ -19,7 +19,7 @@ public class PlayTests
 			"wait 5", "swipe up", "wait 1.5", "swipe right", "screen",                 // 1 over the low barrier, to the right lane
 			"wait 4", "swipe left", "swipe left", "swipe down", "wait 1", "screen",    // 2 coins taken, left, under the high barrier
 			"wait 1", "screen",                                                        // 3 a life spent on the low barrier
-			"wait 1.7", "swipe right", "swipe right", "screen",                        // 4 into the low barrier on the right
+			"wait 0.5", "screen",                                                      // 4 on toward the high barrier on the left
 			"wait 5", "screen",                                                        // 5 caught: game over
 			"tap playBtn", "wait 1", "screen", "wait 1", "screen",                     // 6, 7 replay
 			"wait 20", "tap mainBtn", "wait 1", "screen", ""), data));
@@ -62,7 +62,7 @@ public class PlayTests
 		string[][] s = Screens(GameRun.Play(string.Join("\n",
 			"wait 1", "tap playBtn", "wait 3", "screen", "swipe right", "screen", "swipe left", "screen",
 			"swipe right", "screen", "swipe up", "wait 1.2", "screen", "wait 20", "screen",
-			"swipe down", "screen", "wait 10", "screen", ""), data));
+			"swipe down", "screen", "swipe left", "wait 4.3", "swipe right", "wait 2", "screen", ""), data));
 
 		string Label(string[] screen) => screen.FirstOrDefault(l => l.StartsWith("label "));
 		Assert.Equal("label Swipe left (240,270)", Label(s[0]));
@@ -76,7 +76,8 @@ public class PlayTests
 		Assert.Equal("1", Text(s[5], "healthText"));
 		Assert.Equal("1", Saved(data, "isHelpFinished"));
 		Assert.Null(Label(s[6]));
-		// Rows begin: the run meets a barrier (the life is spent on it) and coins.
+		// Rows begin: in the middle lane the life is spent on a low barrier at 369.4 m; before a stack
+		// there at 385.6 the runner moves right, to coins at 399-405.
 		Assert.Equal("0", Text(s[7], "healthText"));
 		Assert.True(Num(s[7], "creditText") > 0);
 	}

@@ -67,13 +67,15 @@ public class PowerUpTests
 		Assert.Equal("0", Saved(data, "LifeCount"));
 	}
 
-	// Seeded (RANDOM_SEED 7): with lives to pass the barriers, steering round the sea, the runner
-	// meets a zipzip about 20 s into the run; its bar goes 10 s later.
+	// Seeded (RANDOM_SEED 7): with lives to pass the barriers, in the left lane over a left bridge at
+	// 120-180 m, then the right lane to a zipzip at 406.5 m (about 32 s into the run), then the left
+	// lane again before a piece without a right lane at 420; its bar goes 10 s later.
 	[Fact]
 	public void APowerUpOnTheTrackShowsItsBarUntilItEnds()
 	{
 		string data = GameRun.NewData(Helped, MissionsSeen, "i\tLifeCount\t99");
-		string[][] s = Screens(GameRun.Play("wait 2\ntap playBtn\nwait 7.8\nswipe left\nwait 17.1\nscreen\nswipe right\nswipe right\nwait 9.2\nscreen\n", data));
+		string[][] s = Screens(GameRun.Play("wait 2\ntap playBtn\nwait 7.8\nswipe left\nwait 20.2\nswipe right\nswipe right\nwait 3.7\n"
+			+ "swipe left\nswipe left\nscreen\nwait 9.8\nscreen\n", data));
 		Assert.Contains("sound bonus", s[0]);
 		Assert.Contains(s[0], l => l.StartsWith("texture zipzipIcon") || l.StartsWith("texture magneticIcon") || l.StartsWith("texture x2Icon"));
 		Assert.DoesNotContain(s[1], l => l.Contains("Icon"));

@@ -51,9 +51,9 @@ public class TrackTests
 		// Pieces named as their prefabs, end to end from behind the runner to far ahead; the ray
 		// BarrierGenerator casts down the middle lane reads each one's name, even over the sea.
 		GameObject[] pieces = Roots(g => PieceNames.Contains(g.name)).OrderBy(g => g.transform.position.z).ToArray();
-		Assert.True(pieces.First().transform.position.z - 15f <= z && pieces.Last().transform.position.z > z + 100f);
+		Assert.True(pieces.First().transform.position.z - 30f <= z && pieces.Last().transform.position.z > z + 100f);
 		for (int i = 1; i < pieces.Length; i++)
-			Assert.Equal(30f, pieces[i].transform.position.z - pieces[i - 1].transform.position.z, 2);
+			Assert.Equal(60f, pieces[i].transform.position.z - pieces[i - 1].transform.position.z, 2);
 		foreach (GameObject piece in pieces)
 		{
 			RaycastHit hit = Down(0f, piece.transform.position.z);
@@ -70,6 +70,8 @@ public class TrackTests
 			Assert.Contains(p.x, new[] { -2f, 0f, 2f });
 			Assert.True(GroundUnder(p.x, p.z), g.name + " over no ground at " + p);
 		}
+		// BarrierGenerator skips the first two rows on a bridge; a piece is long enough for more.
+		Assert.Contains(rows, g => Down(g.transform.position.x, g.transform.position.z).transform?.name.StartsWith("bridge") == true);
 
 		// Barrels and carts roll toward the runner once it is near.
 		BarrierGenerator bg = GameObject.Find("BarrierGenerator").GetComponent<BarrierGenerator>();
