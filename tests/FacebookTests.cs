@@ -8,8 +8,6 @@ using static GameRun;
 // run through the start against the graph data (stubs/Facebook/graph.json).
 public class FacebookTests
 {
-	const string Played = "i\tisHelpFinished\t1";
-	const string MissionsSeen = "i\tisMissionWindowShowed\t1";
 	const string FacebookOn = "i\tisFacebookEnabled\t1";
 
 	static string Pic(string id) { return Path.Combine(AppContext.BaseDirectory, "pictures", id + ".png"); }
@@ -37,7 +35,7 @@ public class FacebookTests
 	public void LoginFromGameOverPostsBestScore()
 	{
 		string output = GameRun.Play("wait 1\ntap playBtn\nwait 15\ntap 240 520\nwait 1\nscreen\n"
-			+ "tap 240 520\ntap mainBtn\nwait 1\ntap friendsBtn\nwait 1\nscreen\n", GameRun.NewData(Played, MissionsSeen));
+			+ "tap 240 520\ntap mainBtn\nwait 1\ntap friendsBtn\nwait 1\nscreen\n", GameRun.NewData(HelpDone, MissionsSeen));
 		string[][] s = Screens(output);
 		int best = Num(s[0], "bestText");
 		Assert.NotEqual(0, best);
@@ -68,7 +66,7 @@ public class FacebookTests
 	[Fact]
 	public void PassingFriendShowsBeatDialogAndSharesPost()
 	{
-		string data = GameRun.NewData(Played, MissionsSeen, FacebookOn, "i\tBestScore\t95", "f\tScoreMultiplier\t2");
+		string data = GameRun.NewData(HelpDone, MissionsSeen, FacebookOn, "i\tBestScore\t95", "f\tScoreMultiplier\t2");
 		string output = GameRun.Play("wait 1\ntap playBtn\nwait 4\nscreen\nwait 15\nscreen\ntap 175 520\n"
 			+ "tap shareBtn\ntap 235 430\nwait 0.5\nscreen\ntap 240 520\ntap mainBtn\nwait 1\nscreen\n", data);
 		string[][] s = Screens(output);

@@ -9,6 +9,10 @@ using UnityEngine;
 
 public static class GameRun
 {
+	// Saved data of a player who has finished the first-run help, and has seen the missions window.
+	public const string HelpDone = "i\tisHelpFinished\t1";
+	public const string MissionsSeen = "i\tisMissionWindowShowed\t1";
+
 	// A new folder for saved data, optionally holding the given PlayerPrefs lines ("i\tKey\tValue").
 	public static string NewData(params string[] prefs)
 	{

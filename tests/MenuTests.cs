@@ -4,13 +4,11 @@ using static GameRun;
 
 public class MenuTests
 {
-	const string Ready = "i\tisHelpFinished\t1";
-	const string NoMissionWindow = "i\tisMissionWindowShowed\t1";
 
 	[Fact]
 	public void PauseByButtonBackKeyAndBackgroundThenResumeSettingsAndMainMenu()
 	{
-		string data = GameRun.NewData(Ready, NoMissionWindow);
+		string data = GameRun.NewData(HelpDone, MissionsSeen);
 		var s = Screens(GameRun.Play(
 			"wait 1\ntap playBtn\nwait 4\ntap pauseBtn\nwait 1\nscreen\nwait 1\nscreen\n" +
 			"tap resumeBtn\nwait 0.1\nscreen\nwait 1.5\nscreen\n" +
@@ -82,7 +80,7 @@ public class MenuTests
 	[Fact]
 	public void ShopBuysWithCoinsKeepsThemAfterARestartAndTheHeadStartShowsInARun()
 	{
-		string data = GameRun.NewData("i\tEarnedCredit\t4500", "f\tUpdateValStorm\t5", Ready, NoMissionWindow);
+		string data = GameRun.NewData("i\tEarnedCredit\t4500", "f\tUpdateValStorm\t5", HelpDone, MissionsSeen);
 		var s = Screens(GameRun.Play(
 			"wait 1\ntap ShopBtn\nwait 1\ntap 385 195\ntap 385 435\ntap 385 255\nwait 0.3\nscreen\ntap backBtn\nwait 1\nscreen\n", data));
 		string[] expected = { "text creditText: 1500", "label Head Start (1) (140,200)", "label Zipzip Time (Lv 1) (140,440)", "label Life (0) (140,260)" };
@@ -116,7 +114,7 @@ public class MenuTests
 		string output = GameRun.Play(
 			"wait 1\nkey Escape\ntap meBtn\nwait 1\nkey Escape\nwait 1\ntap ShopBtn\nwait 1\nkey Escape\nwait 1\n" +
 			"tap friendsBtn\nwait 1\nkey Escape\nwait 1\ntap playBtn\nwait 4\nkey Escape\nwait 1\nscreen\n" +
-			"tap resumeBtn\nwait 25\nscreen\nkey Escape\nwait 1\nscreen\n", GameRun.NewData(Ready, NoMissionWindow));
+			"tap resumeBtn\nwait 25\nscreen\nkey Escape\nwait 1\nscreen\n", GameRun.NewData(HelpDone, MissionsSeen));
 		var s = Screens(output);
 		Assert.DoesNotContain("no such button", output);
 		Assert.Single(output.Split('\n'), l => l.StartsWith("android: showCloseDialog()"));

@@ -10,7 +10,7 @@ public class MissionTests
 	[Fact]
 	public void WindowShowsItselfOnceAfterTheHelpAndFromItsButton()
 	{
-		string data = GameRun.NewData("i\tisHelpFinished\t1");
+		string data = GameRun.NewData(GameRun.HelpDone);
 		string output = GameRun.Play(string.Join("\n", "wait 1", "screen", Close, "wait 0.5", "screen",
 			"tap missionBtn", "wait 0.5", "screen", ""), data);
 		string[][] shown = Screens(output);
@@ -32,13 +32,13 @@ public class MissionTests
 	[Fact]
 	public void RunMeetingAMissionTicksItAndTheLastOneShowsTheMissionsScreen()
 	{
-		string data = GameRun.NewData("i\tisHelpFinished\t1", "i\tisMissionWindowShowed\t1");
+		string data = GameRun.NewData(GameRun.HelpDone, GameRun.MissionsSeen);
 		string[] screen = GameRun.LastScreen(GameRun.Play(FiveJumps, data));
 		Assert.Contains("texture mainBtn (96,720)", screen);
 		Assert.Equal("1", Saved(data, "missionFinished2"));
 		Assert.NotEqual("1", Saved(data, "missionFinished0"));
 
-		data = GameRun.NewData("i\tisHelpFinished\t1", "i\tisMissionWindowShowed\t1", "i\tmissionFinished0\t1", "i\tmissionFinished1\t1");
+		data = GameRun.NewData(GameRun.HelpDone, GameRun.MissionsSeen, "i\tmissionFinished0\t1", "i\tmissionFinished1\t1");
 		string output = GameRun.Play(FiveJumps + "tap backBtn\nwait 2\nscreen\ntap mainBtn\nwait 1\ntap missionBtn\nwait 0.5\nscreen\n", data);
 		string[][] s = Screens(output);
 		Assert.Contains("text title1: ALL MISSIONS", s[0]);

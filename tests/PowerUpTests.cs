@@ -7,13 +7,11 @@ public class PowerUpTests
 {
 	// A first run: the four moves of the help, after which barrier rows begin on a plain track.
 	const string FirstRun = "wait 2\ntap playBtn\nwait 3\nswipe left\nswipe right\nswipe up\nwait 1\nswipe down\nwait 1\n";
-	const string Helped = "i\tisHelpFinished\t1";
-	const string MissionsSeen = "i\tisMissionWindowShowed\t1";
 
 	[Fact]
 	public void HeadStartButtonSpendsOneAndTheEagleCarriesTheRunner()
 	{
-		string data = GameRun.NewData("i\tHeadStartCount\t1", Helped, MissionsSeen);
+		string data = GameRun.NewData("i\tHeadStartCount\t1", HelpDone, MissionsSeen);
 		string[][] s = Screens(GameRun.Play("wait 2\ntap playBtn\nwait 3\nscreen\ntap headStartBtn\nwait 1\nscreen\nwait 2\nscreen\nwait 9\nscreen\n", data));
 		Assert.Contains("texture headStartBtn (408,640)", s[0]);
 		Assert.Contains("texture headStartIcon (38,772)", s[1]);
@@ -73,7 +71,7 @@ public class PowerUpTests
 	[Fact]
 	public void APowerUpOnTheTrackShowsItsBarUntilItEnds()
 	{
-		string data = GameRun.NewData(Helped, MissionsSeen, "i\tLifeCount\t99");
+		string data = GameRun.NewData(HelpDone, MissionsSeen, "i\tLifeCount\t99");
 		string[][] s = Screens(GameRun.Play("wait 2\ntap playBtn\nwait 7.8\nswipe left\nwait 20.2\nswipe right\nswipe right\nwait 3.7\n"
 			+ "swipe left\nswipe left\nscreen\nwait 9.8\nscreen\n", data));
 		Assert.Contains("sound bonus", s[0]);

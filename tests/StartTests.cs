@@ -9,7 +9,7 @@ public class StartTests
 	public void MainMenuShowsSavedCoinsSettingsAndBestScore()
 	{
 		string data = NewData("i\tEarnedCredit\t1500", "i\tUsedCredit\t200", "i\tisMusicEnabled\t0",
-			"i\tBestScore\t9999", "i\tisHelpFinished\t1", "i\tisMissionWindowShowed\t1");
+			"i\tBestScore\t9999", GameRun.HelpDone, GameRun.MissionsSeen);
 		string[][] s = Screens(Play("wait 1\ntap SettingsBtn\nwait 0.5\nscreen\ntap 240 435\nwait 0.5\n"
 			+ "tap playBtn\nwait 40\nscreen\n", data));
 		Assert.Contains("text creditText: 1300", s[0]);
