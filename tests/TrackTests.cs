@@ -88,11 +88,19 @@ public class TrackTests
 		Assert.Equal(7, arc.Length);
 		Assert.InRange(arc.Max(g => g.transform.position.y), 1.6f, 1.7f);
 
-		// The run ends; what it spawned is cleared.
+		// Power-ups come from the pool: a despawned copy is handed out again, at its new place.
+		GameObject bonus = ObjectPooling.Spawn(bg.x2, new Vector3(0f, 0f, z + 70f), Quaternion.identity);
+		Assert.NotSame(bonus, ObjectPooling.Spawn(bg.x2, new Vector3(2f, 0f, z + 70f), Quaternion.identity));
+		ObjectPooling.Despawn(bonus);
+		Assert.Same(bonus, ObjectPooling.Spawn(bg.x2, new Vector3(-2f, 0f, z + 80f), Quaternion.identity));
+		Assert.True(bonus.activeSelf && bonus.transform.position.x == -2f);
+
+		// The run ends; what it spawned is cleared, and the pooled power-ups go back to the pool.
 		GameData.LifeCount = 0;
 		GameLogic.CURRENT_GAME_STATE = 2;
 		Engine.Run(3f);
 		Assert.Empty(Roots(g => g.tag == "barrier"));
+		Assert.False(bonus.activeSelf);
 		GameLogic.CURRENT_GAME_STATE = 4;
 		Engine.Run(1f);
 	}
