@@ -243,12 +243,12 @@ public class BarrierGenerator : MonoBehaviour {
 														creditAvailLines[0] = true;
 														creditAvailLines[1] = true;
 														// The right lane is absent on this piece, so
-														// barriers are skipped when xAxis is 1.
+														// barriers are skipped in lane 1.
 														creditAvailLines[2] = false;
 
 														if (this.placeChangeInterval == 0) {
 																if (lineXval > -2f && GameLogic.currentDistance > 500f) {
-																		if (xAxis < 1) {
+																		if (lineXval < 1) {
 																				Instantiate(barrierPrefabsPlace1[4], new Vector3(2 * lineXval, 0, this.transform.position.z), Quaternion.identity);
 																		}
 																} else {
@@ -277,12 +277,12 @@ public class BarrierGenerator : MonoBehaviour {
 														creditAvailLines[0] = false;
 														creditAvailLines[1] = true;
 														// The left lane is absent on this piece, so barriers
-														// are skipped when xAxis is -1.
+														// are skipped in lane -1.
 														creditAvailLines[2] = true;
 
 														if (this.placeChangeInterval == 0) {
 																if (lineXval > -2f && GameLogic.currentDistance > 500f) {
-																		if (xAxis > -1) {
+																		if (lineXval > -1) {
 																				Instantiate(barrierPrefabsPlace1[4], new Vector3(2 * lineXval, 0, this.transform.position.z), Quaternion.identity);
 																		}
 																} else {

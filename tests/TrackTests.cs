@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -103,5 +104,44 @@ public class TrackTests
 		Assert.False(bonus.activeSelf);
 		GameLogic.CURRENT_GAME_STATE = 4;
 		Engine.Run(1f);
+	}
+
+	// Past 500 m an empty lane beside an overfilled one gets a rolling barrel, but never the lane
+	// that a place1Left or place1Right piece lacks (with seed 2 the row starts in the center lane).
+	[Theory]
+	[InlineData("place1Left", new float[] { 3f, 1f, 0f }, 2f)]
+	[InlineData("place1Right", new float[] { 0f, 1f, 3f }, -2f)]
+	public void NoBarrelInTheLaneAPieceLacks(string pieceName, float[] lineFill, float missingX)
+	{
+		GameRun.InProcessScene();
+		Engine.Run(0.1f);
+		BarrierGenerator bg = GameObject.Find("BarrierGenerator").GetComponent<BarrierGenerator>();
+		GameObject prefab = GameObject.Find("GroundGenerator").GetComponent<GroundGenerator>().groundPrefabs.First(g => g.name == pieceName);
+		const float z = 5000f;
+		GameObject piece = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(prefab.transform.position.x, prefab.transform.position.y, z), Quaternion.identity);
+		piece.name = pieceName;
+		Action<string, object> set = (name, value) => typeof(BarrierGenerator).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bg, value);
+		set("lineFill", lineFill);
+		set("oldPlaceName", pieceName);
+		set("lastPosZ", z - 100f);
+		Vector3 at = bg.transform.position;
+		bg.transform.position = new Vector3(0f, at.y, z);
+		GameLogic.CURRENT_GAME_STATE = 0;
+		GameLogic.currentDistance = 600;
+		TombikController.isHeadStart = false;
+		BarrierGenerator.wideAreaCount = 0;
+		UnityEngine.Random.seed = 2;
+		typeof(BarrierGenerator).GetMethod("generateBarrier", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bg, null);
+
+		GameObject[] row = Roots(g => g != piece && g != bg.gameObject && Mathf.Abs(g.transform.position.z - z) < 1f);
+		// The row was laid with that empty lane found: the lane counts were reset.
+		Assert.True(lineFill.Max() < 3f);
+		Assert.DoesNotContain(row, g => g.transform.position.x == missingX);
+		foreach (GameObject g in row.Append(piece))
+			UnityEngine.Object.Destroy(g);
+		bg.transform.position = at;
+		GameLogic.currentDistance = 0;
+		GameLogic.CURRENT_GAME_STATE = 4;
+		Engine.Run(0.1f);
 	}
 }
