@@ -169,7 +169,6 @@ public class FaceBookOperations {
 
 				if (GameData.FbScore < GameData.BestScore)
 				{					
-					GameData.friendList.Clear ();
 					this.postScoreToFacebook (GameData.BestScore.ToString ());					
 				}
 				else

@@ -102,12 +102,13 @@ public class GroundGenerator : MonoBehaviour {
 
 	/// <summary>
 	/// A friend's score, divided by the multiplier, is the distance of the board; it is placed once
-	/// it lies ahead of the camera on the laid track.
+	/// it lies ahead of the camera on the laid track, and once the friend's picture is asked for
+	/// (the list is then complete, not one about to be fetched again after a score post).
 	/// </summary>
 	private void placeFriendBoards() {
 		for (int i = 0; i < GameData.friendList.Count; i++) {
 			FbFriend friend = GameData.friendList[i];
-			if (friend.id == null || friend.id.Equals(GameData.meId) || boardFriendIds.Contains(friend.id))
+			if (friend.id == null || friend.picWWW == null || friend.id.Equals(GameData.meId) || boardFriendIds.Contains(friend.id))
 				continue;
 
 			int score;

@@ -81,6 +81,19 @@ public class FacebookTests
 		Assert.Contains("text creditText: 5000", s[3]);
 	}
 
+	// A best score above the one Facebook holds is posted at login; the list fetched again shows the
+	// friends it passed, who are sent to the server and announced at the next game over; Dev's
+	// board beside the track shows his own score, not that of whoever stands at his old place.
+	[Fact]
+	public void LoginPostingHigherBestScoreFindsPassedFriends()
+	{
+		string output = GameRun.Play("wait 3\nscreen\ntap playBtn\nwait 15\nscreen\n",
+			GameRun.NewData(HelpDone, MissionsSeen, FacebookOn, "i\tBestScore\t500"));
+		Assert.Contains("android: sendBeatedsToServer(100004>100005##100001#500#)", output);
+		Assert.Contains("text friendScoreText: 150", Screens(output)[0]);
+		Assert.Contains("label Cleo Dunn's (235,410)", GameRun.LastScreen(output));
+	}
+
 	// Saved as logged in, the start logs in again by itself: the mail window lists the requests and
 	// accepting Dev's ask sends him a ticket and deletes the request.
 	[Fact]
