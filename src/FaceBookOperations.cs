@@ -86,6 +86,10 @@ public class FaceBookOperations {
 		FB.API("/me?fields=picture,name,id", Facebook.HttpMethod.GET, delegate(FBResult response) {
 		
 			Debug.Log(response.Text);
+			if (response.Error != null) {
+				Debug.Log(response.Error);
+				return;
+			}
 		
 			JSONNode jResult=JSON.Parse(response.Text);
 			GameData.meId = (string)jResult["id"];
