@@ -170,6 +170,7 @@ public class FaceBookOperations {
 					}
 
 				} 
+				uids = uids.TrimEnd (',');
 
 				if (GameData.FbScore < GameData.BestScore)
 				{					
@@ -193,7 +194,7 @@ public class FaceBookOperations {
 						{							
 							GameData.beatedFriendName = GameData.friendList [newIndex+1].name;
 							GameOverMenu.isBeatFriendFacebookWindow = true;
-							for (int i = newIndex+1; i <= oldIndex; i++)
+							for (int i = newIndex+1; i <= oldIndex && i < GameData.friendList.Count; i++)
 							{
 								GameData.newBeatedList.Add( new FbFriend(GameData.friendList[i].id) );
 								Debug.Log ("ANAN BEAT 0 :"+GameData.friendList[i].id);
