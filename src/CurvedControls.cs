@@ -78,7 +78,7 @@ public class CurvedControls : MonoBehaviour
         }
         stormVal = Mathf.Lerp(stormVal, num, 3f * Time.deltaTime);
         // The eased tint is pushed only while it is more than 0.05 from its target. The last small
-        // step is left to the thunder code, which sets the exact value.
+        // step is left to the thunder code, which sets the exact value, or to the storm's end below.
         if (Mathf.Abs(stormVal - num) > 0.05f)
         {
             setColor(stormVal);
@@ -121,9 +121,9 @@ public class CurvedControls : MonoBehaviour
         else
         {
             thunderVal = 0f;
-            // If the storm ends in the middle of a flash, the tint is restored to full brightness
-            // at once.
-            if (isThunder)
+            // If the storm ends in the middle of a flash, or once the eased tint is within 0.05 of
+            // full brightness, the tint is restored to full brightness at once.
+            if (isThunder || Mathf.Abs(stormVal - num) <= 0.05f)
             {
                 isThunder = false;
                 setColor(1f);
