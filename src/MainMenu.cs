@@ -202,11 +202,13 @@ public class MainMenu : BaseMenuControl
 		else
 		{
 			//prevent ignoored clicks by buttons under modal window
+			meEvent.getIsClicked();
 			playEvent.getIsClicked();
 			shopEvent.getIsClicked();
 			settingsEvent.getIsClicked();
 			friendsEvent.getIsClicked();
 			mailEvent.getIsClicked();
+			missionEvent.getIsClicked();
 		}
 		
 		if(!isModalWindowVisible)
@@ -402,6 +404,7 @@ public class MainMenu : BaseMenuControl
 		 new Rect(ScreenScaler.getX(0), ScreenScaler.getY(0), ScreenScaler.getX(385),  ScreenScaler.getY(60 * GameData.requestList.Count)));
 		
 		Color existingColor = GUI.color;
+		Color existingTextColor = normalLabelStyle.normal.textColor;
 		
 		for(int i = 0; i < GameData.requestList.Count; i++)
 		{
@@ -451,6 +454,7 @@ public class MainMenu : BaseMenuControl
 		}
 		
 		GUI.EndScrollView();
+		normalLabelStyle.normal.textColor = existingTextColor;
 		
 		if(GUI.Button(new Rect(ScreenScaler.getX(155), ScreenScaler.getY(520), ScreenScaler.getX(100),  ScreenScaler.getY(50)) , string.Empty, closeBtnStyle))
 		{
