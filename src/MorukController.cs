@@ -202,6 +202,7 @@ public class MorukController : MonoBehaviour {
 					if(Mathf.Abs(trans.position.x-TombikController.currentPos.x)>0.1f){
 						correctionDelay+=Time.deltaTime;
 						if(correctionDelay>=1.0f){
+							correctionDelay=0.0f;
 							if(trans.position.x > TombikController.currentPos.x){
 								if(TombikController.currentPos.x < 0){
 									horizontalPosition = -2;
