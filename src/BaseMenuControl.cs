@@ -100,12 +100,12 @@ public class BaseMenuControl : MonoBehaviour
     {
         // Each item slides away from the point (0.5, 0.5) in its own direction, based on which
         // side of that point its rest position lies.
-        float num = 0.5f;
+        float centre = 0.5f;
         if (shiftVal == oldShiftVal)
         {
             return;
         }
-        float num2 = 0f;
+        float shift = 0f;
         for (int i = 0; i < transforms.Length; i++)
         {
             // Items tagged noAnimGui keep their position.
@@ -115,41 +115,41 @@ public class BaseMenuControl : MonoBehaviour
             }
             if (transforms[i].tag.Equals("EditorOnly"))
             {
-                num2 = directShiftVal;
+                shift = directShiftVal;
             }
             else
             {
-                num2 = shiftVal;
+                shift = shiftVal;
             }
-            Vector3 vector = rootPositions[i];
-            if (vector.x == num && vector.y > num)
+            Vector3 rootPosition = rootPositions[i];
+            if (rootPosition.x == centre && rootPosition.y > centre)
             {
-                transforms[i].localPosition = vector + vecMiddleTop * num2;
+                transforms[i].localPosition = rootPosition + vecMiddleTop * shift;
             }
-            else if (vector.x == num && vector.y < num)
+            else if (rootPosition.x == centre && rootPosition.y < centre)
             {
-                transforms[i].localPosition = vector + vecMiddleBottom * num2;
+                transforms[i].localPosition = rootPosition + vecMiddleBottom * shift;
             }
-            else if (vector.x > num && vector.y < num)
+            else if (rootPosition.x > centre && rootPosition.y < centre)
             {
-                transforms[i].localPosition = vector + vecRightBottom * num2;
+                transforms[i].localPosition = rootPosition + vecRightBottom * shift;
             }
-            else if (vector.x < num && vector.y < num)
+            else if (rootPosition.x < centre && rootPosition.y < centre)
             {
-                transforms[i].localPosition = vector + vecLeftBottom * num2;
+                transforms[i].localPosition = rootPosition + vecLeftBottom * shift;
             }
-            else if (vector.x > num && vector.y > num)
+            else if (rootPosition.x > centre && rootPosition.y > centre)
             {
-                transforms[i].localPosition = vector + vecRightTop * num2;
+                transforms[i].localPosition = rootPosition + vecRightTop * shift;
             }
-            else if (vector.x < num && vector.y > num)
+            else if (rootPosition.x < centre && rootPosition.y > centre)
             {
-                transforms[i].localPosition = vector + vecLeftTop * num2;
+                transforms[i].localPosition = rootPosition + vecLeftTop * shift;
             }
             else
             {
                 // An item sitting exactly at 0.5 on y falls through to here and slides left.
-                transforms[i].localPosition = vector + Vector3.left * num2;
+                transforms[i].localPosition = rootPosition + Vector3.left * shift;
             }
         }
     }
