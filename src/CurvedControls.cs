@@ -20,9 +20,7 @@ public class CurvedControls : MonoBehaviour
         // The first position change waits a random 4 to 8 seconds.
         posTimeOut = UnityEngine.Random.Range(4f, 8f);
         Offset = new Vector2(10f, -10f);
-        int num = 0;
-        Material[] mats = Mats;
-        foreach (Material material in mats)
+        foreach (Material material in Mats)
         {
             if (material)
             {
@@ -31,7 +29,6 @@ public class CurvedControls : MonoBehaviour
                 material.SetVector("_QOffset", Offset);
                 material.SetVector("_ExColor", new Vector4(1f, 1f, 1f, 1f));
             }
-            num++;
         }
     }
 
@@ -66,20 +63,20 @@ public class CurvedControls : MonoBehaviour
 
     private void controlStorm()
     {
-        float num = 0f;
+        float targetVal = 0f;
         if (TombikController.isStorm)
         {
             // During a storm the world darkens to 65% brightness.
-            num = 0.65f;
+            targetVal = 0.65f;
         }
         else
         {
-            num = 1f;
+            targetVal = 1f;
         }
-        stormVal = Mathf.Lerp(stormVal, num, 3f * Time.deltaTime);
+        stormVal = Mathf.Lerp(stormVal, targetVal, 3f * Time.deltaTime);
         // The eased tint is pushed only while it is more than 0.05 from its target. The last small
         // step is left to the thunder code, which sets the exact value, or to the storm's end below.
-        if (Mathf.Abs(stormVal - num) > 0.05f)
+        if (Mathf.Abs(stormVal - targetVal) > 0.05f)
         {
             setColor(stormVal);
         }
@@ -90,14 +87,14 @@ public class CurvedControls : MonoBehaviour
                 thunderVal += Time.deltaTime;
                 // A new random wait is drawn every frame, so the interval between flashes is not
                 // fixed between 2 and 6 seconds.
-                float num2 = UnityEngine.Random.Range(2f, 6f);
+                float thunderWait = UnityEngine.Random.Range(2f, 6f);
                 if (isShort)
                 {
                     // isShort alternates, so every other flash follows the previous one after only
                     // 0.05 s, which gives a double flash.
-                    num2 = 0.05f;
+                    thunderWait = 0.05f;
                 }
-                if (thunderVal > num2)
+                if (thunderVal > thunderWait)
                 {
                     thunderVal = 0f;
                     isThunder = true;
@@ -114,7 +111,7 @@ public class CurvedControls : MonoBehaviour
                     isThunder = false;
                     thunderVal = 0f;
                     isShort = !isShort;
-                    setColor(num);
+                    setColor(targetVal);
                 }
             }
         }
@@ -123,7 +120,7 @@ public class CurvedControls : MonoBehaviour
             thunderVal = 0f;
             // If the storm ends in the middle of a flash, or once the eased tint is within 0.05 of
             // full brightness, the tint is restored to full brightness at once.
-            if (isThunder || Mathf.Abs(stormVal - num) <= 0.05f)
+            if (isThunder || Mathf.Abs(stormVal - targetVal) <= 0.05f)
             {
                 isThunder = false;
                 setColor(1f);
@@ -133,8 +130,7 @@ public class CurvedControls : MonoBehaviour
 
     private void setPos(Vector2 v)
     {
-        Material[] mats = Mats;
-        foreach (Material material in mats)
+        foreach (Material material in Mats)
         {
             if (material)
             {
@@ -145,8 +141,7 @@ public class CurvedControls : MonoBehaviour
 
     private void setColor(float val)
     {
-        Material[] mats = Mats;
-        foreach (Material material in mats)
+        foreach (Material material in Mats)
         {
             if (material)
             {
