@@ -54,11 +54,11 @@ public class FriendsMenu : BaseMenuControl
         }
         // The touch drag sets the velocity, which then decays by a Lerp toward 0 at a rate of 5
         // per second. This gives the list its inertial scroll.
-        float num = ScreenScaler.getY(2f);
+        float dragScale = ScreenScaler.getY(2f);
         velocity = Mathf.Lerp(velocity, 0f, 5f * Time.deltaTime);
         if (Input.touchCount > 0 && Input.GetTouch(0).deltaPosition.y != 0f)
         {
-            velocity = Input.GetTouch(0).deltaPosition.y * num;
+            velocity = Input.GetTouch(0).deltaPosition.y * dragScale;
         }
         scrollPosition.y += velocity;
         if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
@@ -103,26 +103,25 @@ public class FriendsMenu : BaseMenuControl
 
     private void showScoreList()
     {
-        bool flag = true;
-        flag = true;
+        bool showScrollBars = true;
         // Each row is 50 units tall, so the content height is count * 50. Labels sit at the row's
         // midpoint, 25.
         int count = GameData.friendList.Count;
-        float num = 50f;
-        float num2 = 25f;
-        if (Mathf.Abs(velocity) > 0.1f || flag)
+        float rowHeight = 50f;
+        float labelOffset = 25f;
+        if (Mathf.Abs(velocity) > 0.1f || showScrollBars)
         {
-            scrollPosition = GUI.BeginScrollView(new Rect(ScreenScaler.getX(10f), ScreenScaler.getY(20f), ScreenScaler.getX(470f), ScreenScaler.getY(640f)), scrollPosition, new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(0f), ScreenScaler.getX(440f), ScreenScaler.getY((float)count * num)));
+            scrollPosition = GUI.BeginScrollView(new Rect(ScreenScaler.getX(10f), ScreenScaler.getY(20f), ScreenScaler.getX(470f), ScreenScaler.getY(640f)), scrollPosition, new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(0f), ScreenScaler.getX(440f), ScreenScaler.getY(count * rowHeight)));
         }
         else
         {
-            scrollPosition = GUI.BeginScrollView(new Rect(ScreenScaler.getX(10f), ScreenScaler.getY(20f), ScreenScaler.getX(470f), ScreenScaler.getY(640f)), scrollPosition, new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(0f), ScreenScaler.getX(440f), ScreenScaler.getY((float)count * num)), new GUIStyle(), new GUIStyle());
+            scrollPosition = GUI.BeginScrollView(new Rect(ScreenScaler.getX(10f), ScreenScaler.getY(20f), ScreenScaler.getX(470f), ScreenScaler.getY(640f)), scrollPosition, new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(0f), ScreenScaler.getX(440f), ScreenScaler.getY(count * rowHeight)), new GUIStyle(), new GUIStyle());
         }
         for (int i = 0; i < count; i++)
         {
             if (i % 2 == 0)
             {
-                GUI.DrawTexture(new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(i * num), ScreenScaler.getX(450f), ScreenScaler.getY(num)), rowBg);
+                GUI.DrawTexture(new Rect(ScreenScaler.getX(0f), ScreenScaler.getY(i * rowHeight), ScreenScaler.getX(450f), ScreenScaler.getY(rowHeight)), rowBg);
             }
             // A picture is copied from its download once, when it finishes, and saved to disk
             // under the friend's id. After that, picTexture is no longer null, so the copy does
@@ -134,8 +133,8 @@ public class FriendsMenu : BaseMenuControl
             }
             if (GameData.friendList[i].picTexture != null)
             {
-                GUI.DrawTexture(new Rect(ScreenScaler.getX(30f), ScreenScaler.getY((float)i * num + 3f), ScreenScaler.getX(44f), ScreenScaler.getY(44f)), picBg);
-                GUI.DrawTexture(new Rect(ScreenScaler.getX(34f), ScreenScaler.getY((float)i * num + 7f), ScreenScaler.getX(36f), ScreenScaler.getY(36f)), GameData.friendList[i].picTexture);
+                GUI.DrawTexture(new Rect(ScreenScaler.getX(30f), ScreenScaler.getY(i * rowHeight + 3f), ScreenScaler.getX(44f), ScreenScaler.getY(44f)), picBg);
+                GUI.DrawTexture(new Rect(ScreenScaler.getX(34f), ScreenScaler.getY(i * rowHeight + 7f), ScreenScaler.getX(36f), ScreenScaler.getY(36f)), GameData.friendList[i].picTexture);
             }
             rowLabelStyle.alignment = TextAnchor.MiddleLeft;
             // The style is shared by every row. The colour is saved here and restored at the end
@@ -147,11 +146,11 @@ public class FriendsMenu : BaseMenuControl
                 rowLabelStyle.normal.textColor = new Color(0f, 0.49f, 0.58f, 1f);
             }
             rowLabelStyle.alignment = TextAnchor.MiddleCenter;
-            GUI.Label(new Rect(ScreenScaler.getX(15f), ScreenScaler.getY((float)i * num + num2), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), string.Empty + (i + 1), rowLabelStyle);
+            GUI.Label(new Rect(ScreenScaler.getX(15f), ScreenScaler.getY(i * rowHeight + labelOffset), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), string.Empty + (i + 1), rowLabelStyle);
             rowLabelStyle.alignment = TextAnchor.MiddleLeft;
-            GUI.Label(new Rect(ScreenScaler.getX(90f), ScreenScaler.getY((float)i * num + num2), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), GameData.friendList[i].name, rowLabelStyle);
+            GUI.Label(new Rect(ScreenScaler.getX(90f), ScreenScaler.getY(i * rowHeight + labelOffset), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), GameData.friendList[i].name, rowLabelStyle);
             rowLabelStyle.alignment = TextAnchor.MiddleRight;
-            GUI.Label(new Rect(ScreenScaler.getX(440f), ScreenScaler.getY((float)i * num + num2), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), GameData.friendList[i].score, rowLabelStyle);
+            GUI.Label(new Rect(ScreenScaler.getX(440f), ScreenScaler.getY(i * rowHeight + labelOffset), ScreenScaler.getX(0f), ScreenScaler.getY(0f)), GameData.friendList[i].score, rowLabelStyle);
             rowLabelStyle.normal.textColor = textColor;
         }
         GUI.EndScrollView();
