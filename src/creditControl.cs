@@ -27,7 +27,7 @@ public class creditControl : MonoBehaviour
     {
         // The pull rate grows with the runner's forward speed, so the attraction keeps up as the
         // run gets faster.
-        float num = 10f + TombikController.forwardCoef;
+        float basePull = 10f + TombikController.forwardCoef;
         if (TombikController.isZipzip || TombikController.isMagnetic)
         {
             // Under Zipzip, only credits below the runner, in its lane (within 0.1 on x) and less
@@ -47,11 +47,11 @@ public class creditControl : MonoBehaviour
             {
                 // A credit behind the runner has a negative z gap, which makes this term positive
                 // and speeds the pull. For example, a gap of -1 adds 2.
-                float num2 = (trans.position.z - TombikController.currentPos.z) * -2f;
-                float num3 = (trans.position.x - TombikController.currentPos.x) * 2f;
+                float zPull = (trans.position.z - TombikController.currentPos.z) * -2f;
+                float xPull = (trans.position.x - TombikController.currentPos.x) * 2f;
                 // This is a per-frame Lerp factor. With forwardCoef 0, a gap of 5 ahead and no x
                 // gap: (10 - 10 + 0) * 0.75 = 0, so the credit does not move that frame.
-                followVal = (num + num2 + num3) * 0.75f * Time.deltaTime;
+                followVal = (basePull + zPull + xPull) * 0.75f * Time.deltaTime;
                 trans.position = Vector3.Lerp(trans.position, TombikController.currentPos + offset, followVal);
             }
         }
