@@ -19,7 +19,7 @@ public class BonusControl : MonoBehaviour
         bonusBg.RotateAroundLocal(Vector3.forward, -1f * Time.deltaTime);
         // Once the pickup is more than 10 units behind the camera it is handed back to the pool
         // rather than destroyed, so it can be reused.
-        if (base.transform.position.z < cam.transform.position.z - 10f)
+        if (transform.position.z < cam.transform.position.z - 10f)
         {
             ObjectPooling.Despawn(gameObject);
         }

@@ -52,11 +52,11 @@ public class ButtonClickEvent : MonoBehaviour
         {
             vibrationVal = 0f;
         }
-        float num = Mathf.Sin(vibrationVal) * buttonAnimSize;
-        transform.localScale = new Vector3(baseScale.x, baseScale.y + num, baseScale.z);
+        float squash = Mathf.Sin(vibrationVal) * buttonAnimSize;
+        transform.localScale = new Vector3(baseScale.x, baseScale.y + squash, baseScale.z);
         // At the start, sin(1) * 0.25 is about 0.21, so the colour is multiplied by roughly 3.1.
         // It fades back to normal as the value nears 0.
-        button.color = buttonBaseColor * (num * 10f + 1f);
+        button.color = buttonBaseColor * (squash * 10f + 1f);
     }
 
     private void UpState()
