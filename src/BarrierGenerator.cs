@@ -127,14 +127,14 @@ public class BarrierGenerator : MonoBehaviour {
 						isHeadStartForCredit = false;
 				}
 
-				float val = 0f;
+				float headStartSpacing = 0f;
 				if (isHeadStart) {
-						val = 30f;
+						headStartSpacing = 30f;
 				}
 			
 				// For example, interval 15 with no extra spacing and a head start of 30 gives a
 				// row every 45 units.
-				float distanceBetweenBarriers = interval + exInterval + val;
+				float distanceBetweenBarriers = interval + exInterval + headStartSpacing;
 
 				if (this.transform.position.z - this.lastPosZ > distanceBetweenBarriers && GameLogic.CURRENT_GAME_STATE == 0) {
 						if (wideAreaCount > 0) {
@@ -459,7 +459,7 @@ public class BarrierGenerator : MonoBehaviour {
 												yVal = 2.5f;
 										}
 								}
-								GameObject barrierObject = (GameObject)Instantiate (creditBox5small, new Vector3 (2 * xAxis, yVal, this.transform.position.z), Quaternion.identity);
+								Instantiate (creditBox5small, new Vector3 (2 * xAxis, yVal, this.transform.position.z), Quaternion.identity);
 
 						} else {
                 
@@ -470,9 +470,9 @@ public class BarrierGenerator : MonoBehaviour {
 
 										// Values 0 to 5. Case 5 has no branch, so it spawns
 										// nothing.
-										int object1 = UnityEngine.Random.Range(0, 6);
+										int powerUp = UnityEngine.Random.Range(0, 6);
 
-										switch (object1) {
+										switch (powerUp) {
 				              				case 0:
 												if (UnityEngine.Random.Range(0, 2) == 0) {
 						                			ObjectPooling.Spawn(this.zipzip, new Vector3(2 * xAxis, 0, this.transform.position.z), Quaternion.identity);
