@@ -579,7 +579,7 @@ public class TombikController : MonoBehaviour {
 		if(GameData.isHelpFinished || helpStep>3){
 			return;
 		}
-		if((int)cmd==(int)helpCommand(helpStep)){
+		if(cmd==helpCommand(helpStep)){
 			helpStep++;
 			if(helpStep>3){
 				GameData.isHelpFinished=true;
@@ -601,14 +601,14 @@ public class TombikController : MonoBehaviour {
 		if(GameLogic.CURRENT_GAME_STATE!=0 || GameData.isHelpFinished || helpStep>3){
 			return;
 		}
-		string text;
+		string helpText;
 		switch(helpStep){
-			case 0: text="Swipe left"; break;
-			case 1: text="Swipe right"; break;
-			case 2: text="Swipe up to jump"; break;
-			default: text="Swipe down to crouch"; break;
+			case 0: helpText="Swipe left"; break;
+			case 1: helpText="Swipe right"; break;
+			case 2: helpText="Swipe up to jump"; break;
+			default: helpText="Swipe down to crouch"; break;
 		}
-		GUI.Label(new Rect(0,Screen.height*0.3f,Screen.width,60),text,helpStyle);
+		GUI.Label(new Rect(0,Screen.height*0.3f,Screen.width,60),helpText,helpStyle);
 	}
 	
 	private void playSound(int i){
