@@ -34,7 +34,7 @@ public class MorukController : MonoBehaviour {
 	private Vector3 moveVector;
 	public static float baseForwardCoef=10;
 	public static float forwardCoef=baseForwardCoef;
-	private float timeSum1=0;
+	private float speedUpTime=0;
 	private CameraControl followTombikScript;
 	private Vector2 startPos;
 	private bool isGameOver=false;
@@ -122,8 +122,8 @@ public class MorukController : MonoBehaviour {
 		checkGameState();
 		// Every 0.5 s forward speed rises 0.1 until it reaches 30, and the animation speeds up
 		// with it; at forwardCoef 16 anim.speed is 0.8 + 2*0.15 = 1.1.
-		if(timeSum1>=0.5f && forwardCoef>1){ 
-			timeSum1=0;
+		if(speedUpTime>=0.5f && forwardCoef>1){ 
+			speedUpTime=0;
 			if(forwardCoef < 30){
 				forwardCoef+=0.1f;
 				anim.speed=0.8f + ((forwardCoef / 8f)*0.15f);
@@ -236,7 +236,7 @@ public class MorukController : MonoBehaviour {
 		
 		float movePath = 0;
 		if(GameLogic.CURRENT_GAME_STATE==0 || distanceCoef > 0){
-			timeSum1 += Time.deltaTime;
+			speedUpTime += Time.deltaTime;
 			if(horizontalPosition < trans.position.x-0.1f){
 				// Speed is the lane gap times 9, measured from x clamped to plus or minus 2, so it
 				// slows as the target nears and stops inside the 0.1 dead zone.

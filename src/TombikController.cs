@@ -54,7 +54,7 @@ public class TombikController : MonoBehaviour {
 	private bool isInAir=false;
 	private bool isCrouch=false;
 	private float crouchTimeout=0;
-	private float timeSum1=0;
+	private float speedUpTime=0;
 	
 	private Vector2 startPos;
 	private bool isSwiping=false;
@@ -150,7 +150,7 @@ public class TombikController : MonoBehaviour {
 				// A new run.
 				resetFeatures();
 				forwardCoef=baseForwardCoef;
-				timeSum1=0;
+				speedUpTime=0;
 				isSwiping=false;
 				tapTime=10f;
 			}
@@ -168,9 +168,9 @@ public class TombikController : MonoBehaviour {
 	/// </summary>
 	private void runTombik(){
 		// Every 0.5 s forward speed rises 0.1 until 30, as the chaser's does.
-		timeSum1+=Time.deltaTime;
-		if(timeSum1>=0.5f){
-			timeSum1=0;
+		speedUpTime+=Time.deltaTime;
+		if(speedUpTime>=0.5f){
+			speedUpTime=0;
 			if(forwardCoef<30){
 				forwardCoef+=0.1f;
 				if(anim){
@@ -634,7 +634,7 @@ public class TombikController : MonoBehaviour {
 		currentPos=trans.position;
 		horizontalPosition=0;
 		forwardCoef=baseForwardCoef;
-		timeSum1=0;
+		speedUpTime=0;
 		rBody.velocity=Vector3.zero;
 		pausedVelocity=Vector3.zero;
 		isInAir=false;
