@@ -106,10 +106,10 @@ public class ProcessControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Shrinks a bar from pBarSize to 0 as count goes from 0 to size, e.g. halfway leaves 0.135.
+	/// Shrinks a bar from pBarSize to 0 as count goes from 0 to duration, e.g. halfway leaves 0.135.
 	/// Shifting left by half the lost width keeps its right edge fixed.
 	/// </summary>
-	private void procCalc(Transform trans,float size, float count)
+	private void procCalc(Transform trans,float duration, float count)
 	{
 		if(isFirst)
 		{
@@ -119,7 +119,7 @@ public class ProcessControl : MonoBehaviour {
 			pBarxPos = trans.localPosition.x;
 		}
 		
-		float newFactor = pBarSize / size * count;
+		float newFactor = pBarSize / duration * count;
 		
 		trans.localScale = new Vector3(pBarSize-newFactor,trans.localScale.y,trans.localScale.z);
 		trans.localPosition = new Vector3(pBarxPos-(newFactor/2),trans.localPosition.y,trans.localPosition.z);					
