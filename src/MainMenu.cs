@@ -167,7 +167,7 @@ public class MainMenu : BaseMenuControl
 					GameLogic.CURRENT_GAME_STATE = 1;
 					
 					CameraControl.playMusicFromZero = true;
-					GameObject.Find("Main Camera").GetComponent<CameraControl>().playSoundEffect(9);
+					GameObject.Find("Main Camera").GetComponent<CameraControl>().playSoundEffect(CameraControl.SOUND_EFFECT_MORUK);
 					return;
 				}
 			}		
