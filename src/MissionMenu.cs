@@ -43,7 +43,7 @@ public class MissionMenu : BaseMenuControl {
 		if(playSound){
 			playSound = false;
 			// Looks up the camera by name only on the first frame after enable.
-			GameObject.Find("Main Camera").GetComponent<CameraControl>().playSoundEffect(8);
+			GameObject.Find("Main Camera").GetComponent<CameraControl>().playSoundEffect(CameraControl.SOUND_EFFECT_SUPRISE);
 		}
 	}
 }
