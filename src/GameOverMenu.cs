@@ -190,7 +190,7 @@ public class GameOverMenu : BaseMenuControl {
 			} else {
 				++scoreVal;
 			}
-			cameraScript.playSoundEffect(0);
+			cameraScript.playSoundEffect(CameraControl.SOUND_EFFECT_COLLECTCOIN);
 		}
 		scoreText.Text = "" + scoreVal;
 		
