@@ -74,11 +74,11 @@ public class GameOverMenu : BaseMenuControl {
 		elementOriantation();
 		
 		baseStart();
-		mainEvent = mainBtn.GetComponent<ButtonClickEvent>() as ButtonClickEvent;
-		playEvent = playBtn.GetComponent<ButtonClickEvent>() as ButtonClickEvent;
-		shareEvent = shareBtn.GetComponent<ButtonClickEvent>() as ButtonClickEvent;
+		mainEvent = mainBtn.GetComponent<ButtonClickEvent>();
+		playEvent = playBtn.GetComponent<ButtonClickEvent>();
+		shareEvent = shareBtn.GetComponent<ButtonClickEvent>();
 		scoreVal = 0;
-		cameraScript = GameObject.Find("Main Camera").GetComponent<CameraControl>() as CameraControl;
+		cameraScript = GameObject.Find("Main Camera").GetComponent<CameraControl>();
 	}
 	
 	private void elementOriantation() {
@@ -245,7 +245,7 @@ public class GameOverMenu : BaseMenuControl {
 	/// counter's target drops to zero.
 	/// </summary>
 	public void resetCharacter() {
-		TombikController tombikController = GameObject.FindGameObjectWithTag("Player").GetComponent<TombikController>() as TombikController;
+		TombikController tombikController = GameObject.FindGameObjectWithTag("Player").GetComponent<TombikController>();
 		
 		GameLogic.currentCredit = 0;
 		GameLogic.currentDistance = 0;
@@ -292,15 +292,15 @@ public class GameOverMenu : BaseMenuControl {
 			if (isShowJoinFacebookWindow) {
 				// All three dialogs share window id 0 and one rectangle, so if several flags are
 				// set each call draws over the same window slot.
-				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoJoinFacebookWindow, "", new GUIStyle() as GUIStyle);
+				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoJoinFacebookWindow, "", new GUIStyle());
 			}
 			
 			if (isShowRecommendFacebookWindow) {
-				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoRecommendFacebookWindow, "", new GUIStyle() as GUIStyle);
+				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoRecommendFacebookWindow, "", new GUIStyle());
 			}
 			
 			if (isBeatFriendFacebookWindow) {
-				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoBeatFriendFacebookWindow, "", new GUIStyle() as GUIStyle);
+				dialogWindowRect = GUI.Window (0, dialogWindowRect, DoBeatFriendFacebookWindow, "", new GUIStyle());
 			}
 			//dialogs
 		}
