@@ -10,8 +10,6 @@ public class FaceBookOperations {
 		string link="https://play.google.com/store/apps/details?id=com.lanlevo.tombik";
 		link ="https://apps.facebook.com/tombikapp/";
 
-		string caption = link;
-
 		FacebookDelegate onRecommendComplete = delegate(FBResult response) {
 						
 			if(response.Error==null)
@@ -23,7 +21,7 @@ public class FaceBookOperations {
 			}
 		};
 		
-		FB.Feed(	link: caption,
+		FB.Feed(	link: link,
 		        	linkName:"Tombik",
 		        	linkCaption: "LanleVo",
 		        	linkDescription:"Brand new runner game",
@@ -37,14 +35,12 @@ public class FaceBookOperations {
 		string link="https://play.google.com/store/apps/details?id=com.lanlevo.tombik";
 		link ="https://apps.facebook.com/tombikapp/";
 		
-		string caption = link;
-		
 		FacebookDelegate onShareScoreComplete = delegate(FBResult response) {
 			if (response.Error == null) {
 			}
 		};
 
-		FB.Feed(	link: caption,
+		FB.Feed(	link: link,
         			linkName:"Tombik",
         			linkCaption:GameData.meName+" got new high score",
         			linkDescription: "score :"+GameData.BestScore,
@@ -60,14 +56,12 @@ public class FaceBookOperations {
 		string link = "https://play.google.com/store/apps/details?id=com.lanlevo.tombik";
 		link ="https://apps.facebook.com/tombikapp/";
 		
-		string caption = link;
-		
 		FacebookDelegate onShareScoreComplete = delegate(FBResult response) {
 			if (response.Error == null) {
 			}
 		};
 
-		FB.Feed(	link: caption,
+		FB.Feed(	link: link,
 		       		linkName:"Tombik",
 		        	linkCaption:GameData.meName+" passed the high score of " + friendName,
 		        	linkDescription: "score :"+GameData.BestScore,
