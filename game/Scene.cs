@@ -209,12 +209,12 @@ public static class Scene
 
 	// ---- track ----
 
-	static GameObject Ground(string name, float x0, float x1, float gap0 = 0f, float gap1 = 0f)
+	static GameObject Ground(string name, float x0, float x1, float x2 = 0f, float x3 = 0f)
 	{
 		GameObject go = Obj(name);
 		Box(go, new Vector3((x0 + x1) / 2f, -0.5f, 0f), new Vector3(x1 - x0, 1f, 60f));
-		if (gap1 > gap0)
-			Box(Obj(name, go), new Vector3((gap0 + gap1) / 2f, -0.5f, 0f), new Vector3(gap1 - gap0, 1f, 60f));
+		if (x3 > x2)
+			Box(Obj(name, go), new Vector3((x2 + x3) / 2f, -0.5f, 0f), new Vector3(x3 - x2, 1f, 60f));
 		// Where a lane has no ground, the sea: a trigger the runner falls through, so that
 		// BarrierGenerator's ray down the middle lane still reads the piece's name.
 		if (x0 > -3f || x1 < 3f)
@@ -273,21 +273,21 @@ public static class Scene
 
 	static void BuildBarriers()
 	{
-		Vector3 laneLow = new Vector3(0f, 0.4f, 0f), sizeLow = new Vector3(1.6f, 0.8f, 1f);
-		Vector3 laneHigh = new Vector3(0f, 2.3f, 0f), sizeHigh = new Vector3(1.6f, 1.4f, 1f);
-		Vector3 blockC = new Vector3(0f, 1.25f, 0f), blockS = new Vector3(1.6f, 2.5f, 1.5f);
+		Vector3 centerLow = new Vector3(0f, 0.4f, 0f), sizeLow = new Vector3(1.6f, 0.8f, 1f);
+		Vector3 centerHigh = new Vector3(0f, 2.3f, 0f), sizeHigh = new Vector3(1.6f, 1.4f, 1f);
+		Vector3 centerBlock = new Vector3(0f, 1.25f, 0f), sizeBlock = new Vector3(1.6f, 2.5f, 1.5f);
 
 		GameObject coinArc = Coin("creditArc");
 		coinArc.AddComponent<CreditDynamicControl>();
 		coinArc = Prefab(coinArc, "credit");
 		// a low barrier that lays a coin arc over itself in wide areas
-		GameObject low = Barrier("barrierLow", laneLow, sizeLow);
+		GameObject low = Barrier("barrierLow", centerLow, sizeLow);
 		low.AddComponent<SinCreditGenerator>().creditPrefab = coinArc;
 		low = Prefab(low);
-		GameObject lowPlain = Prefab(Barrier("barrierLowPlain", laneLow, sizeLow));
-		GameObject high = Prefab(Barrier("barrierHigh", laneHigh, sizeHigh));
-		GameObject rock = Prefab(Barrier("barrierRock", blockC, blockS));
-		GameObject wall = Prefab(Barrier("barrierWall", blockC, blockS));
+		GameObject lowPlain = Prefab(Barrier("barrierLowPlain", centerLow, sizeLow));
+		GameObject high = Prefab(Barrier("barrierHigh", centerHigh, sizeHigh));
+		GameObject rock = Prefab(Barrier("barrierRock", centerBlock, sizeBlock));
+		GameObject wall = Prefab(Barrier("barrierWall", centerBlock, sizeBlock));
 		GameObject istif = Prefab(Barrier("istif", new Vector3(0f, 1.25f, 4f), new Vector3(1.6f, 2.5f, 8f)));
 		GameObject ramp = Prefab(Barrier("ramp", new Vector3(0f, 0.25f, 0f), new Vector3(1.6f, 0.5f, 3f), "barrierRamp"));
 
