@@ -96,7 +96,7 @@ public static class Program
 			case "screen":
 				if (w.Length != 1)
 					return false;
-				Screen_();
+				PrintScreen();
 				return true;
 		}
 		return false;
@@ -138,7 +138,7 @@ public static class Program
 		return "(" + (int)Math.Round(x, MidpointRounding.AwayFromZero) + "," + (int)Math.Round(y, MidpointRounding.AwayFromZero) + ")";
 	}
 
-	static void Screen_()
+	static void PrintScreen()
 	{
 		Console.WriteLine("screen");
 		foreach (GUITexture t in Textures())
