@@ -33,12 +33,12 @@ namespace UnityEngine
 		static Dictionary<string, object> values;
 		static string loadedFrom;
 
-		static string File_ => Path.Combine(Application.persistentDataPath, "prefs.txt");
+		static string PrefsPath => Path.Combine(Application.persistentDataPath, "prefs.txt");
 		static Dictionary<string, object> Values
 		{
 			get
 			{
-				string f = File_;
+				string f = PrefsPath;
 				if (values != null && loadedFrom == f) return values;
 				values = new Dictionary<string, object>();
 				loadedFrom = f;
@@ -84,7 +84,7 @@ namespace UnityEngine
 				string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(t).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
-			File.WriteAllText(File_, sb.ToString());
+			File.WriteAllText(PrefsPath, sb.ToString());
 		}
 	}
 
