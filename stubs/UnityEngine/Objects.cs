@@ -360,7 +360,6 @@ namespace UnityEngine
 				newObjs.Add(n);
 				Engine.objects.Add(n);
 			}
-			srcRoot = srcObjs[0];
 			var newComps = new List<Component>();
 			for (int i = 0; i < srcObjs.Count; i++)
 				foreach (Component c in srcObjs[i].components)
